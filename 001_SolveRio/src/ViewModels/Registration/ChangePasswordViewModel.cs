@@ -1,0 +1,163 @@
+using System;
+using Acr.UserDialogs;
+using FluentValidation.Results;
+using MvvmCross;
+using MvvmCross.Commands;
+using SolveRio.Helper.HelperInterface;
+using SolveRio.Services.Registration;
+using SolveRio.Validator.Registration;
+using System.Windows.Input;
+
+namespace SolveRio.ViewModels.Registration
+{
+    /// <summary>
+    /// Change-password form: validates the three fields, sends the old and new passwords, and
+    /// reports the server message in an alert.
+    /// </summary>
+    public class ChangePasswordViewModel : BaseViewModel
+    {
+        const string methodName = nameof(ChangePasswordViewModel);
+
+        /// <summary>
+        /// Invoked by the two hidden-toggle commands; while unassigned, those commands do nothing.
+        /// </summary>
+        public Action CreatePassHidden;
+        public Action ConfirmPassHidden;
+        private string _oldPassword;
+        private string _newPassword;
+        private string _cnewPassword;
+        private ICommand _backCommand;
+        private ICommand _createPassHiddenCommand;
+        private ICommand _confirmPassHiddenCommand;
+        private ICommand _confirmCommand;
+
+        #region PROPERTIES
+
+        public string PageTitle => "Change password";
+        public string OldPassword
+        {
+            get => _oldPassword;
+            set
+            {
+                _oldPassword = value;
+                RaisePropertyChanged(() => OldPassword);
+            }
+        }
+
+        public string NewPassword
+        {
+            get => _newPassword;
+            set
+            {
+                _newPassword = value;
+                RaisePropertyChanged(() => NewPassword);
+            }
+        }
+
+        public string CnewPassword
+        {
+            get => _cnewPassword;
+            set
+            {
+                _cnewPassword = value;
+                RaisePropertyChanged(() => CnewPassword);
+            }
+        }
+
+        public override void ViewAppeared()
+        {
+            base.ViewAppeared();
+            // Enabled on every appearance; the alert actions and the catch also restore it.
+            ButtonEnabled = true;
+        }
+
+        #endregion
+
+        #region COMMANDS
+
+        public ICommand BackCommand => _backCommand = _backCommand ?? new MvxCommand(ProcessBackCommand);
+        public ICommand CreatePassHiddenCommand => _createPassHiddenCommand = _createPassHiddenCommand ?? new MvxCommand(ProcessCreatePassHiddenCommand);
+        public ICommand ConfirmPassHiddenCommand => _confirmPassHiddenCommand = _confirmPassHiddenCommand ?? new MvxCommand(ProcessConfirmPassHiddenCommand);
+        public ICommand ConfirmCommand => _confirmCommand = _confirmCommand ?? new MvxCommand(ProcessConfirmCommand);
+
+        private void ProcessBackCommand()
+        {
+            NavigationService.Close(this);
+        }
+
+        private async void ProcessConfirmCommand()
+        {
+            try
+            {
+                // The validator gets this instance both in its constructor and as the object to
+                // validate.
+                ValidationResult result = new ChangePasswordValidator(this).Validate(this);
+
+                if (result.IsValid)
+                {
+                    Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
+                    Models.ApiResponse.Registration.RegisterResponse response6 = null;
+
+                    response6 = await RegisterService.ProcessToChangePassword(OldPassword, NewPassword);
+                    // Hidden before any alert, whatever the response; if the call throws, the
+                    // catch hides it instead.
+                    Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
+
+                    // On success the page closes only when the user taps OK.
+                    if (response6 != null && response6.Code == 200)
+                    {
+                        UserDialogs.Instance.Alert(new AlertConfig()
+                        {
+                            Message = response6.Message,
+                            OkText = OKLabel,
+                            OnAction = () =>
+                            {
+                                ButtonEnabled = true;
+                                NavigationService.Close(this);
+                            }
+                        });
+                    }
+                    else if (response6 != null)
+                    {
+                        // Any other code shows the server message; a null response shows no alert
+                        // at all.
+                        UserDialogs.Instance.Alert(new AlertConfig()
+                        {
+                            Message = response6.Message,
+                            OkText = OKLabel,
+                            OnAction = () => { ButtonEnabled = true; }
+                        });
+                    }
+                }
+                else
+                {
+                    // An invalid result always carries at least one error, so p[0] exists; only
+                    // the first message is shown.
+                    var p = result.Errors;
+                    UserDialogs.Instance.Alert(p[0].ErrorMessage, null, "Ok");
+                    Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
+                }
+            }
+            catch (Exception exceptionStack)
+            {
+                // Any failure, including one in validation, restores the button, hides the
+                // indicator and logs under the class name.
+                ButtonEnabled = true;
+                Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
+                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(methodName, exceptionStack);
+            }
+        }
+
+        private void ProcessCreatePassHiddenCommand()
+        {
+            CreatePassHidden?.Invoke();
+        }
+
+        private void ProcessConfirmPassHiddenCommand()
+        {
+            ConfirmPassHidden?.Invoke();
+        }
+
+        #endregion
+    }
+}
