@@ -8,6 +8,7 @@ using SolveRio.Utility;
 using SolveRio.ViewModels.Dashboard;
 using SolveRio.ViewModels.Splash;
 using SolveRio.ViewModels.Tutorial;
+using IMvxNavigationService = MvvmCross.Navigation.IMvxNavigationService;
 
 namespace SolveRio
 {

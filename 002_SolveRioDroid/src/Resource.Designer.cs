@@ -5,6 +5,101 @@ namespace SolveRio.Droid
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource
 	{
+		public class Drawable
+		{
+			
+			// aapt resource value: 0x7F080000
+			public const int pdf_image = 2131230720;
+			
+			// aapt resource value: 0x7F080001
+			public const int tick = 2131230721;
+			
+			static Drawable()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable()
+			{
+			}
+		}
+		
+		public class Id
+		{
+			
+			// aapt resource value: 0x7F0B0000
+			public const int WebView = 2131427328;
+			
+			// aapt resource value: 0x7F0B0001
+			public const int addproof_image = 2131427329;
+			
+			// aapt resource value: 0x7F0B0002
+			public const int btn_choose_lib = 2131427330;
+			
+			// aapt resource value: 0x7F0B0003
+			public const int btn_continue = 2131427331;
+			
+			// aapt resource value: 0x7F0B0004
+			public const int btn_idcard = 2131427332;
+			
+			// aapt resource value: 0x7F0B0005
+			public const int btn_passport = 2131427333;
+			
+			// aapt resource value: 0x7F0B0006
+			public const int btn_take_photo = 2131427334;
+			
+			// aapt resource value: 0x7F0B0007
+			public const int btn_upload = 2131427335;
+			
+			// aapt resource value: 0x7F0B0008
+			public const int btn_upload_back = 2131427336;
+			
+			// aapt resource value: 0x7F0B0009
+			public const int btn_upload_front = 2131427337;
+			
+			// aapt resource value: 0x7F0B000A
+			public const int company_link_id = 2131427338;
+			
+			// aapt resource value: 0x7F0B000B
+			public const int contact_link_id = 2131427339;
+			
+			// aapt resource value: 0x7F0B000C
+			public const int edt_dob = 2131427340;
+			
+			// aapt resource value: 0x7F0B000D
+			public const int edt_first_name = 2131427341;
+			
+			// aapt resource value: 0x7F0B000E
+			public const int edt_last_name = 2131427342;
+			
+			// aapt resource value: 0x7F0B000F
+			public const int idback_image = 2131427343;
+			
+			// aapt resource value: 0x7F0B0010
+			public const int idfront_image = 2131427344;
+			
+			// aapt resource value: 0x7F0B0011
+			public const int spn_address_type = 2131427345;
+			
+			// aapt resource value: 0x7F0B0012
+			public const int spn_nationality = 2131427346;
+			
+			// aapt resource value: 0x7F0B0013
+			public const int title2_id = 2131427347;
+			
+			// aapt resource value: 0x7F0B0014
+			public const int title3 = 2131427348;
+			
+			static Id()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Id()
+			{
+			}
+		}
+		
 		public class Layout
 		{
 			
@@ -605,6 +700,27 @@ namespace SolveRio.Droid
 			// aapt resource value: 0x7F0D00C6
 			public const int viewpager_app_guide = 2131558598;
 			
+			// aapt resource value: 0x7F0D00C7
+			public const int Page_PersonalDetail = 2131558599;
+			
+			// aapt resource value: 0x7F0D00C8
+			public const int Page_SelectDoc = 2131558600;
+			
+			// aapt resource value: 0x7F0D00C9
+			public const int Page_Upload_AddProof = 2131558601;
+			
+			// aapt resource value: 0x7F0D00CA
+			public const int feescheduleview = 2131558602;
+			
+			// aapt resource value: 0x7F0D00CB
+			public const int imprintview = 2131558603;
+			
+			// aapt resource value: 0x7F0D00CC
+			public const int privacypolicyview = 2131558604;
+			
+			// aapt resource value: 0x7F0D00CD
+			public const int uploadid_layout = 2131558605;
+			
 			static Layout()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1174,6 +1290,9 @@ namespace SolveRio.Droid
 			
 			// aapt resource value: 0x7F1000AD
 			public const int version_number = 2131755181;
+			
+			// aapt resource value: 0x7F1000AE
+			public const int imgPath = 2131755182;
 			
 			static String()
 			{

@@ -15,12 +15,10 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using SolveRio.Enum;
 using SolveRio.Helper.HelperInterface;
 using SolveRio.Message;
 using SolveRio.Models;
 using SolveRio.Models.ApiResponse.Dashboard;
-using SolveRio.Models.ApiResponse.HelpAndFeedback;
 using SolveRio.Models.ApiResponse.Registration;
 using SolveRio.Models.PinData;
 using SolveRio.Properties;
@@ -29,9 +27,8 @@ using SolveRio.Utility;
 using SolveRio.ViewModels.Dashboard;
 using SolveRio.ViewModels.KYC;
 using SolveRio.ViewModels.Registration;
-using SolveRio.ViewModels.ResetPasswordAndPin;
-using SolveRio.ViewModels.Transaction;
 using Xamarin.Essentials;
+using IMvxNavigationService = MvvmCross.Navigation.IMvxNavigationService;
 
 #endregion NameSpaces
 

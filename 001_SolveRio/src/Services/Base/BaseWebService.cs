@@ -624,7 +624,7 @@ namespace SolveRio.Services.Base
         }
 
         public static RestSharp.Portable.HttpClient.RestClient _restClientMaps;
-        public static string AppBaseUrl = "https://api.backend.example/";
+        public static string AppBaseUrl = System.Environment.GetEnvironmentVariable("SOLVERIO_API_URL") ?? "https://api.backend.example/";
         /// <summary>
         /// This is computed once, when the type initializes. For a version of "1.2" and a build of
         /// "34" it gives "TW-v1.2.34".

@@ -56,7 +56,7 @@ namespace SolveRio.Services.Registration
         /// <returns>The to facebook login.</returns>
         /// <param name="Token">Token.</param>
         /// <param name="IsTermAgree">If set to <c>true</c> is term agree.</param>
-        public async static Task<LoginResponse> ProcessToFacebookLogin(string Token, bool IsTermAgree)
+        public async static Task<LoginResponse> ProcessToFacebookLogin(string Token, bool IsTermAgree = false)
         {
             try
             {
@@ -81,7 +81,7 @@ namespace SolveRio.Services.Registration
             }
         }
 
-        public async static Task<LoginResponse> ProcessToGoogleLogin(string Token, bool IsTermAgree)
+        public async static Task<LoginResponse> ProcessToGoogleLogin(string Token, bool IsTermAgree = false)
         {
             try
             {
@@ -106,7 +106,7 @@ namespace SolveRio.Services.Registration
             }
         }
 
-        public async static Task<LoginResponse> ProcessToAppleLogin(string Token, bool IsTermAgree)
+        public async static Task<LoginResponse> ProcessToAppleLogin(string Token, bool IsTermAgree = false)
         {
             try
             {

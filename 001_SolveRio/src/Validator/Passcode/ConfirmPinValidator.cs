@@ -1,6 +1,5 @@
 using System;
 using FluentValidation;
-using SolveRio.Extension;
 using SolveRio.ViewModels.Passcode;
 
 namespace SolveRio.Validator.Passcode

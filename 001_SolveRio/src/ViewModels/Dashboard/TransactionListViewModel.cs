@@ -5,7 +5,6 @@ using System.Windows.Input;
 using MvvmCross;
 using MvvmCross.Commands;
 using SolveRio.Helper.HelperInterface;
-using SolveRio.Interface;
 using SolveRio.Models.ApiResponse.Dashboard;
 using SolveRio.Services.Dashboard;
 using SolveRio.Utility;

@@ -6,7 +6,6 @@ using MvvmCross.ViewModels;
 using MvvmCross.Plugin.Messenger;
 using SolveRio.Helper.HelperInterface;
 using SolveRio.Models;
-using SolveRio.Messenger;
 using SolveRio.Models.ApiRequest.KYC;
 using SolveRio.Models.ApiResponse.Base;
 using SolveRio.Models.ApiResponse.Document;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using MvvmCross.Commands;
-using MvvmCross.Logging;
 using Newtonsoft.Json;
 using SolveRio.Helper.HelperInterface;
 using SolveRio.Models.PinData;

@@ -18,7 +18,6 @@ using System.IO;
 using SolveRio.Droid.Helpers;
 using SolveRio.Helper.HelperInterface;
 using SolveRio.ViewModels.KYC;
-using SolveRio.ViewModels.Personal;
 using Xamarin.Essentials;
 using static Xamarin.Essentials.Permissions;
 using Uri = Android.Net.Uri;

@@ -5,8 +5,6 @@ using Android.Webkit;
 using SolveRio.ViewModels.More;
 using MvvmCross;
 using SolveRio.Helper.HelperInterface;
-using MvvmCross.Platforms.Android.Presenters.Attributes;
-using SolveRio.Droid.Views.Attribute;
 using Android.App;
 using Android.Content.PM;
 
