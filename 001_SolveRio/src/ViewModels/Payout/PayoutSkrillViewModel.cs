@@ -85,14 +85,13 @@ namespace SolveRio.ViewModels.Payout
                 ButtonEnabled = true;
                 if (response != null && response.Code == 200)
                 {
-                    // Amount in cents as on the bank path; the check's answer is the skrill_usa
-                    // value the payment sends later.
+                    // Amount in cents and skrill_usa as on the bank path.
                     var payoutRequest = new PayoutSummaryRequest
                     {
                         Amount = Convert.ToInt64(amount * 100),
                         Type = "skrill",
                         BeneficiaryEmail = SkrillEmail,
-                        SkrillUsa = response.Data ?? "NO_MATCH"
+                        SkrillUsa = "NO_MATCH"
                     };
                     Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
                     {
