@@ -52,8 +52,8 @@ namespace Android.App
     {
         public const string Help = @"commands:
   screen                  the view model (type, public properties), the activity's views, what waits for an answer
-  set <Prop> <value>      set a view-model property (null for null)
-  run <Command> [arg]     execute a view-model command
+  set <Prop> <value>      set a view-model property (null for null; a file path for bytes; a list item by its text)
+  run <Command> [arg]     execute a view-model command (arg: a value, or the text of an item in the screen's lists)
   tap <viewId>            tap a view of the activity (touch listener, then click)
   type <viewId> <text>    type into an edit text, or pick a spinner item by its text
   ok | cancel             answer the oldest dialog (cancel also answers a camera/gallery/date request)
@@ -113,6 +113,16 @@ namespace Android.App
             foreach (var dialog in UserDialogs.Pending)
                 dialog.Dispose();
             (App, Resources) = (app, new AppResources(app));
+            if (Presenter is { } before)
+            {
+                // A restart in the same process: the screens of the run before go away first (their polling ends).
+                _main.Post(async _ =>
+                {
+                    foreach (var shown in before.Stack.ToArray())
+                        await before.Close(shown);
+                }, null);
+                WaitIdle();
+            }
             Mvx.IoCProvider = new MvxIoCContainer();
             ExceptionDispatchInfo failure = null;
             _main.Post(async _ =>
@@ -143,13 +153,14 @@ namespace Android.App
             if (Thread.CurrentThread == _main.Thread)
                 throw new InvalidOperationException("Execute waits for the main thread; call it from another thread.");
             var mark = _out.Length;
+            var operations = _main.Operations;
             _main.Post(_ =>
             {
                 try { Dispatch(line.Trim()); }
                 catch (UsageException ex) { Report("[phone] " + ex.Message); }
                 catch (Exception ex) { ReportError(ex is TargetInvocationException { InnerException: { } inner } ? inner : ex); }
             }, null);
-            WaitIdle();
+            WaitIdle(operations);
             return _out.Since(mark);
         }
 
@@ -318,7 +329,24 @@ namespace Android.App
             var property = FindProperty(source.GetType(), name);
             if (property?.GetSetMethod() == null)
                 throw new InvalidOperationException($"{source.GetType().Name} has no settable property {name}");
-            property.SetValue(source, ConvertTo(value, property.PropertyType));
+            property.SetValue(source, value is string text ? Typed(source, text, property.PropertyType) : ConvertTo(value, property.PropertyType));
+        }
+
+        /// <summary>
+        /// A typed word as the hands give it: a file's bytes for a byte[] (the picture a picker would hand over), an item
+        /// of one of the screen's lists whose text matches for any other class (a tap on that row), else a conversion.
+        /// </summary>
+        private static object Typed(object screen, string text, Type type)
+        {
+            if (type == typeof(byte[]))
+                return File.ReadAllBytes(Path.GetFullPath(text.Trim('"')));
+            if (type == typeof(string) || !type.IsClass)
+                return ConvertTo(text, type);
+            return screen.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && typeof(System.Collections.IEnumerable).IsAssignableFrom(p.PropertyType) && p.PropertyType != typeof(string))
+                .SelectMany(p => (p.GetValue(screen) as System.Collections.IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>())
+                .FirstOrDefault(item => type.IsInstanceOfType(item) && item.GetType().GetProperties().Any(p => p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0
+                    && string.Equals(p.GetValue(item) as string, text, StringComparison.OrdinalIgnoreCase)))
+                ?? throw new UsageException($"No {type.Name} reading \"{text}\" on this screen");
         }
 
         internal static object ConvertTo(object value, Type type)
@@ -359,8 +387,9 @@ namespace Android.App
                     break;
                 case "run":
                     var command = GetPath(ViewModel(), Required(name, "run <Command> [arg]")) as ICommand ?? throw new UsageException(name + " is not a command");
-                    if (command.CanExecute(rest))
-                        command.Execute(rest);
+                    var argument = rest != null && command.GetType().IsGenericType ? Typed(ViewModel(), rest, command.GetType().GetGenericArguments()[0]) : rest;
+                    if (command.CanExecute(argument))
+                        command.Execute(argument);
                     else
                         Report($"[phone] {name} cannot run now");
                     break;
@@ -487,7 +516,10 @@ namespace Android.App
 
         #region The main thread and idle detection
 
-        private static void WaitIdle()
+        /// <summary>
+        /// Async-void work that was already outstanding before the line (say a screen's polling loop) does not hold it.
+        /// </summary>
+        private static void WaitIdle(int operationsBefore = 0)
         {
             var quiet = Stopwatch.StartNew();
             long posts = -1;
@@ -501,7 +533,7 @@ namespace Android.App
                 else
                 {
                     var waitingForUser = UserDialogs.Pending.Count > 0 || Requests.Count > 0;
-                    if (quiet.ElapsedMilliseconds >= (_main.Operations > 0 && !waitingForUser ? 1000 : 100))
+                    if (quiet.ElapsedMilliseconds >= (_main.Operations > operationsBefore && !waitingForUser ? 1000 : 100))
                         return;
                 }
                 Thread.Sleep(5);

@@ -62,7 +62,7 @@ namespace SolveRio.Backend
             { ("utility_bill", "Utility bill"), ("bank_statement", "Bank statement"), ("tax_document", "Tax document"), ("registration_certificate", "Registration certificate") };
         public static readonly Dictionary<string, decimal> BtcRate = new() { ["EUR"] = 30000m, ["USD"] = 32500m, ["GBP"] = 26000m };
         public static readonly Dictionary<string, string> Symbol = new() { ["EUR"] = "€", ["USD"] = "$", ["GBP"] = "£" };
-        public const decimal FeePercent = 2m, SvdRate = 0.5m, MinTweet = 0.5m, MaxTweet = 50m, MinPayout = 10m, MinPayin = 1m, FundingLimit = 5000m;
+        public const decimal FeePercent = 2m, SvdRate = 0.5m, MinTweet = 0.1m, MaxTweet = 50m, MinPayout = 10m, MinPayin = 1m, FundingLimit = 5000m;
         public const string Beneficiary = "SolveRio Payments";
         public static readonly string BeneficiaryIban = MakeIban("DE", "100100100532013000");
         static readonly Dictionary<string, int> IbanLength = new() { ["DE"] = 22, ["AT"] = 20, ["CH"] = 21, ["FR"] = 27, ["IT"] = 27, ["ES"] = 24, ["NL"] = 18, ["BE"] = 16, ["GB"] = 22, ["IE"] = 22 };

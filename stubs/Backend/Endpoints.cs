@@ -495,8 +495,10 @@ namespace SolveRio.Backend
                 var rate = BtcRate[u.Currency];
                 if (u.Kyc != "completed") return R(400, "Please verify your account before a payout");
                 if (skrill ? !EmailOk(payee) : IbanError(payee) != null) return Err(400, "payee_iban", skrill ? "Please enter a valid Skrill e-mail address" : IbanError(payee));
-                if (amount < MinPayout) return Err(400, "amount", $"The amount must be at least {M(MinPayout)} {Symbol[u.Currency]}");
-                if (amount > Math.Round(st.Available(u) * rate, 2)) return Err(400, "amount", "The amount is more than your available balance");
+                // The app's Skrill summary reads every error from errors.payee_iban, the bank one from errors.amount.
+                var amountKey = skrill ? "payee_iban" : "amount";
+                if (amount < MinPayout) return Err(400, amountKey, $"The amount must be at least {M(MinPayout)} {Symbol[u.Currency]}");
+                if (amount > Math.Round(st.Available(u) * rate, 2)) return Err(400, amountKey, "The amount is more than your available balance");
                 var fee = Math.Round(amount * FeePercent / 100, 2);
                 var q = new Txn { Code = "PO" + Rand(8), Type = "payout", Method = skrill ? "skrill" : "cj", Status = "quoted", Currency = u.Currency, User = u, Payee = payee, Amount = amount, Fee = fee, Rate = rate, Btc = Math.Round(amount / rate, 8) };
                 st.Quotes[q.Code] = q;
@@ -531,7 +533,7 @@ namespace SolveRio.Backend
                 var name = c.Str("name");
                 var code = c.Str("code");
                 if (name is not ("first_top_up" or "kyc_completed" or "kyc_started")) return Err(400, "name", "Unknown event");
-                if (code != null && !c.U.Txns.Any(t => t.Code == code && t.Status == "completed")) return Err(400, "code", "This payment is not completed");
+                if ((code != null || name == "first_top_up") && !c.U.Txns.Any(t => t.Code == code && t.Status == "completed")) return Err(400, "code", "This payment is not completed");
                 c.U.Events.Add(name);
                 return R(200, "Event stored");
             });

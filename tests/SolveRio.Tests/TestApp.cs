@@ -5,6 +5,8 @@ using Acr.UserDialogs;
 using Android.App;
 using MvvmCross.ViewModels;
 using SolveRio.Backend;
+using SolveRio.ViewModels.Passcode;
+using SolveRio.ViewModels.Registration;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -57,7 +59,13 @@ namespace SolveRio.Tests
 
         public static IMvxViewModel Current => Phone.CurrentViewModel;
 
-        public static T Screen<T>() where T : class => Assert.IsType<T>(Phone.CurrentViewModel);
+        /// <summary>The screen shown, which must be a <typeparamref name="T"/> (given a few seconds on a loaded machine).</summary>
+        public static T Screen<T>() where T : class
+        {
+            for (var i = 0; i < 100 && !(Phone.CurrentViewModel is T); i++)
+                System.Threading.Thread.Sleep(100);
+            return Assert.IsType<T>(Phone.CurrentViewModel);
+        }
 
         /// <summary>The oldest dialog that waits for an answer.</summary>
         public static PendingDialog Dialog => UserDialogs.Pending.FirstOrDefault();
@@ -75,8 +83,11 @@ namespace SolveRio.Tests
             Run("run NavigateToLoginCommand", "run TryNowCommand", "run IAmNewCommand",
                 "set EmailAddress " + email, "set Password " + password, "set CPassword " + password, "set IsTermAgree true",
                 "run RegisterCommand");
+            Screen<VerifyEmailViewModel>();
             Run("set VerificationCode " + Backend.LastCode(email), "run VerifyCommand");
+            Screen<CreatePinViewModel>();
             EnterPin(pin);
+            Screen<ConfirmPinViewModel>();
             EnterPin(pin);
             return email;
         }

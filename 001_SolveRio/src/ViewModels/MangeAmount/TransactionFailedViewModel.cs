@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Input;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -10,8 +9,8 @@ using SolveRio.ViewModels.Dashboard;
 namespace SolveRio.ViewModels.MangeAmount
 {
     /// <summary>
-    /// Shown after a failed card payment ([PaymentURL]): try the payment page again, or go to the
-    /// dashboard.
+    /// Shown after a failed card payment ([PaymentURL]): back to the payment page (which keeps its
+    /// payment code) to try again, or go to the dashboard.
     /// </summary>
     public class TransactionFailedViewModel : BaseViewModel
     {
@@ -42,17 +41,8 @@ namespace SolveRio.ViewModels.MangeAmount
             }
         }
 
-        public ICommand TryAgainCommand => _tryAgainCommand = _tryAgainCommand ?? new MvxCommand(ProcessTryAgainCommand);
+        public ICommand TryAgainCommand => _tryAgainCommand = _tryAgainCommand ?? new MvxCommand(() => NavigationService.Close(this));
         public ICommand DoneCommand => _doneCommand = _doneCommand ?? new MvxCommand(() => NavigationService.Navigate<DashBoardViewModel>());
         public ICommand BackCommand => DoneCommand;
-
-        private void ProcessTryAgainCommand()
-        {
-            Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
-            {
-                new Tuple<string, object>(AppConstants.NavigationParamKeys.PaymentURL, PaymentUrl)
-            };
-            NavigationService.Navigate<PaymentGatewayViewModel>();
-        }
     }
 }
