@@ -126,6 +126,40 @@ namespace SolveRio.ViewModels
         #endregion
 
         #region Other Methods
+        /// <summary>
+        /// The backend's countries, each shown by <paramref name="display"/>, behind <paramref name="placeholder"/> off
+        /// iOS; null when the list could not be loaded.
+        /// </summary>
+        protected async Task<ObservableCollection<Country>> GetCountryList(Func<Country, string> display, Country placeholder)
+        {
+            try
+            {
+                Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
+                var response = await Services.PersonalDetails.PersonalDetailService.ProcessToGetCountryList();
+                Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
+                if (response?.CountryList == null)
+                {
+                    return null;
+                }
+                var list = new ObservableCollection<Country>(response.CountryList);
+                foreach (var item in list)
+                {
+                    item.DisplayData = display(item);
+                }
+                if (!IsiOS)
+                {
+                    list.Insert(0, placeholder);
+                }
+                return list;
+            }
+            catch (Exception ex)
+            {
+                Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
+                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(GetType().Name, ex);
+                return null;
+            }
+        }
+
         public string ExitAppTitle => AppResources.Msg_ExitTheApp;
         public string YesTitle => AppResources.Lbl_Yes;
         public string CancelTitle => AppResources.Lbl_Cancel;

@@ -160,33 +160,14 @@ namespace SolveRio.ViewModels.KYC
         /// </summary>
         private async Task LoadCountryList()
         {
-            try
+            var list = await GetCountryList(c => c.EnName, new Country { EnName = SelectCountry, DisplayData = SelectCountry });
+            if (list == null)
             {
-                Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
-                var response = await PersonalDetailService.ProcessToGetCountryList();
-                Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response?.CountryList == null)
-                {
-                    return;
-                }
-                var list = new ObservableCollection<Country>(response.CountryList);
-                foreach (var item in list)
-                {
-                    item.DisplayData = item.EnName;
-                }
-                if (!IsiOS)
-                {
-                    list.Insert(0, new Country { EnName = SelectCountry, DisplayData = SelectCountry });
-                }
-                CountryList = list;
-                var saved = CurrentUser?.Country?.Alpha2_Code?.ToString();
-                SelectedCountry = list.FirstOrDefault(c => saved != null && c.Alpha2_Code?.ToString() == saved) ?? (IsiOS ? null : list[0]);
+                return;
             }
-            catch (Exception ex)
-            {
-                Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(nameof(AddressDetailViewModel), ex);
-            }
+            CountryList = list;
+            var saved = CurrentUser?.Country?.Alpha2_Code?.ToString();
+            SelectedCountry = list.FirstOrDefault(c => saved != null && c.Alpha2_Code?.ToString() == saved) ?? (IsiOS ? null : list[0]);
         }
     }
 }

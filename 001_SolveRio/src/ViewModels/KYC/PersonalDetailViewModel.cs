@@ -223,33 +223,14 @@ namespace SolveRio.ViewModels.KYC
         /// </summary>
         private async Task LoadCountryList()
         {
-            try
+            var list = await GetCountryList(c => c.Nationality, new Country { EnName = SelectNationality, Nationality = SelectNationality, DisplayData = SelectNationality });
+            if (list == null)
             {
-                Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
-                var response = await PersonalDetailService.ProcessToGetCountryList();
-                Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response?.CountryList == null)
-                {
-                    return;
-                }
-                var list = new ObservableCollection<Country>(response.CountryList);
-                foreach (var item in list)
-                {
-                    item.DisplayData = item.Nationality;
-                }
-                if (!IsiOS)
-                {
-                    list.Insert(0, new Country { EnName = SelectNationality, Nationality = SelectNationality, DisplayData = SelectNationality });
-                }
-                NationalityList = list;
-                var saved = CurrentUser?.Nationality?.Alpha2_Code?.ToString();
-                SelectedNationality = list.FirstOrDefault(c => saved != null && c.Alpha2_Code?.ToString() == saved) ?? (IsiOS ? null : list[0]);
+                return;
             }
-            catch (Exception ex)
-            {
-                Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(nameof(PersonalDetailViewModel), ex);
-            }
+            NationalityList = list;
+            var saved = CurrentUser?.Nationality?.Alpha2_Code?.ToString();
+            SelectedNationality = list.FirstOrDefault(c => saved != null && c.Alpha2_Code?.ToString() == saved) ?? (IsiOS ? null : list[0]);
         }
     }
 }
