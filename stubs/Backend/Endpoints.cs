@@ -293,19 +293,21 @@ namespace SolveRio.Backend
                 if (pw != c.Str("confirm_password")) return Err(400, "password", "Password and confirmed password differ");
                 u.Hash = Hash(u.Salt, pw);
                 u.ResetCode = null;
-                st.Sessions.RemoveAll(s => s.User == u && s.Reset);
+                st.Sessions.RemoveAll(s => s.User == u);
                 return R(200, "Your password is changed, please log in");
             });
             On("POST", "auth/token/renew", A.None, c =>
             {
                 var s = st.Sessions.FirstOrDefault(x => x.Refresh == c.Str("token") && !x.Reset && x.RefreshExp > DateTime.UtcNow);
                 if (s == null) return R(400, "The refresh token is not valid");
-                st.Sessions.Remove(s);
-                return R(200, "Token renewed", Pair(c, st.Issue(s.User)));
+                // The refresh token stays good until its expiry, a log-out or a password reset: the app renews in parallel.
+                var n = st.Issue(s.User);
+                (n.Refresh, n.RefreshExp) = (s.Refresh, s.RefreshExp);
+                return R(200, "Token renewed", Pair(c, n));
             });
             On("POST", "auth/jwt/verify", A.Any, c =>
                 !c.U.Verified ? R(444, "Please verify your e-mail address") : c.U.Passcode == null ? R(447, "Please set your passcode") : R(200, "Token valid"));
-            On("POST", "auth/logout", A.Any, c => { st.Sessions.Remove(c.Session); return R(200, "Logged out"); });
+            On("POST", "auth/logout", A.Any, c => { st.Sessions.RemoveAll(s => s.Refresh == c.Session.Refresh); return R(200, "Logged out"); });
             On("PUT", "preference/change-password", A.User, c =>
             {
                 var u = c.U;

@@ -103,7 +103,9 @@ namespace SolveRio.Tests
             TestApp.Screen<CreatePinViewModel>();
             Assert.True(TestApp.Backend.Find(email).Verified);
 
-            Register(email);
+            Fresh("LoginInCommand");
+            TestApp.Run("run SignInWithCommand");
+            Do("RegisterCommand", ("EmailAddress", email), ("Password", Pw), ("CPassword", Pw), ("IsTermAgree", true));
             Assert.Equal("This e-mail address is already registered", Answer());
             TestApp.Screen<RegisterViewModel>();
         }
@@ -188,6 +190,10 @@ namespace SolveRio.Tests
             TestApp.Screen<DashBoardViewModel>();
             var user = TestApp.Backend.Find(email);
             Assert.Equal((provider, true), (user.Provider, user.HasTnc));
+            TestApp.Backend.ExpireTokens(email);
+            TestApp.Run("run LogOutCommand"); // renewed with the refresh token that RegisterCheck stored
+            TestApp.Screen<WelcomeViewModel>();
+            Assert.Null(TestApp.Dialog);
         }
 
         [Fact]
@@ -258,10 +264,16 @@ namespace SolveRio.Tests
         }
 
         [Fact]
-        public void LogOutRenewsAnExpiredTokenAndAnUnusableRefreshTokenEndsTheSession()
+        public void ExpiredTokensAreRenewedInParallelAndAnUnusableRefreshTokenEndsTheSession()
         {
             var email = SignUp();
             var renewals = Phone.Log.Count(l => l.Contains("auth/token/renew"));
+            TestApp.Backend.ExpireTokens(email);
+            TestApp.Run("run VerificationStatusCommand", "back"); // the dashboard's reloads renew in parallel
+            Assert.True(Phone.Log.Count(l => l.Contains("auth/token/renew")) >= renewals + 2);
+            Assert.Null(TestApp.Dialog);
+            TestApp.Screen<DashBoardViewModel>();
+            renewals = Phone.Log.Count(l => l.Contains("auth/token/renew"));
             TestApp.Backend.ExpireTokens(email);
             TestApp.Run("run LogOutCommand"); // answered 401: renewed, then retried
             TestApp.Screen<WelcomeViewModel>();

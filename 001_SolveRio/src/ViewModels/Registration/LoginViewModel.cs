@@ -139,7 +139,7 @@ namespace SolveRio.ViewModels.Registration
             try
             {
                 ButtonEnabled = false;
-                NavigationService.Navigate(typeof(RegisterCheckViewModel));
+                NavigationService.Navigate(typeof(RegisterViewModel));
                 ButtonEnabled = true;
             }
             catch (Exception e)

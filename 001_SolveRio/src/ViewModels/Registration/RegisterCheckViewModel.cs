@@ -183,9 +183,10 @@ namespace SolveRio.ViewModels.Registration
                 {
                     MvvmCross.Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
                     ButtonEnabled = false;
-                    // The token is stored before the request and again after success. On failure
-                    // it stays stored, but the login flag and user data are not saved.
+                    // The tokens are stored before the request and the access token again after success.
+                    // On failure they stay stored, but the login flag and user data are not saved.
                     MvvmCross.Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(userData.AccessToken);
+                    MvvmCross.Mvx.IoCProvider.Resolve<IPersistData>().SetRefreshToken(userData.RefreshToken);
                     var response = await RegisterService.AcceptTermCondition();
                     MvvmCross.Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                     if (response != null && response.Code == 200)
