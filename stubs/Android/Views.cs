@@ -33,6 +33,8 @@ namespace Android.Views
         public int Id { get; set; }
         public bool Clickable { get; set; }
         public bool Focusable { get; set; }
+        /// <summary>A disabled view takes no taps, as on Android.</summary>
+        public bool Enabled { get; set; } = true;
         /// <summary>Null: the drawing cache is never enabled on this phone.</summary>
         public Bitmap DrawingCache => null;
 
@@ -57,6 +59,11 @@ namespace Android.Views
         /// <summary>A finger tap: down and up go to the touch listener; unless it consumed one, the view is clicked.</summary>
         public void PerformTap()
         {
+            if (!Enabled)
+            {
+                Phone.Report($"[phone] #{IdName} is disabled: the tap does nothing");
+                return;
+            }
             var consumed = _touchListener?.OnTouch(this, new MotionEvent(MotionEventActions.Down)) == true;
             consumed |= _touchListener?.OnTouch(this, new MotionEvent(MotionEventActions.Up)) == true;
             if (!consumed)
@@ -303,6 +310,21 @@ namespace FFImageLoading.Cross
 {
     public class MvxCachedImageView : Android.Widget.ImageView
     {
+        private string _imagePath;
+
         public MvxCachedImageView(Context context) : base(context) { }
+
+        /// <summary>The image's source (a URL, a file or "res:drawable"); it replaces what the view showed.</summary>
+        public string ImagePath
+        {
+            get => _imagePath;
+            set
+            {
+                _imagePath = value;
+                SetImageURI(null);
+            }
+        }
+
+        public override string Describe() => ImageBitmap == null && ImageResource == 0 && ImagePath != null ? ImagePath : base.Describe();
     }
 }

@@ -74,5 +74,22 @@ namespace SolveRio.Tests
             var doc = TestApp.Backend.Find(email).Docs["address"];
             Assert.Equal(("utility_bill", "application/pdf"), (doc.DocType, doc.ContentType));
         }
+
+        [Fact]
+        public void UploadButtonsFollowTheirFlagsAndAStoredPictureIsShownOnReturn()
+        {
+            TestApp.SignUp();
+            TestApp.Run("open UploadAddProofViewModel");
+            Assert.Contains("#btn_continue is disabled", TestApp.Run("tap btn_continue"));
+            Assert.Contains("#btn_upload is disabled", TestApp.Run("tap btn_upload"));
+            Assert.IsType<UploadAddProofViewModel>(TestApp.Current);
+            TestApp.Run("type spn_address_type Utility bill", "tap btn_choose_lib", "file " + NewFile("bill.pdf"), "tap btn_upload", "ok");
+            TestApp.Run("open UploadAddProofViewModel");
+            Assert.Equal("res:empty_img_pdf", Image("addproof_image").Describe());
+
+            TestApp.Run("open UploadIDViewModel", "tap idfront_image", "tap btn_choose_lib", "file " + NewFile("front.png"), "tap btn_upload_front", "ok");
+            TestApp.Run("open UploadIDViewModel");
+            Assert.StartsWith(Environment.GetEnvironmentVariable("SOLVERIO_API_URL"), Image("idfront_image").Describe());
+        }
     }
 }

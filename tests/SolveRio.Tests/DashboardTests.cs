@@ -242,7 +242,7 @@ namespace SolveRio.Tests
             Assert.Contains("[webview] #WebView loads https://drive.google.com/viewerng/viewer?embedded=true&url=https://docs.app.example/fee-schedule.pdf",
                 TestApp.Run("back", "open FeeScheduleViewModel"));
             Assert.IsType<FeeScheduleActivity>(Phone.CurrentActivity);
-            TestApp.Run("back", "open PrivacyPolicyViewModel");
+            Assert.Contains("[webview] #WebView loads " + AppConstants.PrivacyLink, TestApp.Run("back", "open PrivacyPolicyViewModel"));
             Assert.IsType<PrivacyPolicyActivity>(Phone.CurrentActivity);
             Assert.Empty(Phone.Errors);
         }

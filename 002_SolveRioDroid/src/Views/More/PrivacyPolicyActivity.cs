@@ -19,13 +19,14 @@ namespace SolveRio.Droid.Views.More
         private WebViewClientClass webViewClient;
 
         /// <summary>
-        /// Only the layout is inflated here. InitControl and SetWebView are not called in this
-        /// class, so nothing in it loads the policy page.
+        /// Inflates the layout, then InitControl loads the policy page. SetWebView is not called
+        /// in this class.
         /// </summary>
         protected override void OnCreate(Android.OS.Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.privacypolicyview);
+            InitControl();
         }
 
         //...............init control and actions
