@@ -56,8 +56,11 @@ namespace SolveRio.Tests
         public void PayoutOpensTheHelperUntilKycIsCompletedThenTheOptions()
         {
             var email = TestApp.SignUp();
-            TestApp.Run("run PayoutCommand");
-            TestApp.Screen<PayoutHelperViewModel>();
+            TestApp.Run("run VerificationStatusCommand");
+            Assert.Equal("Verification status", TestApp.Screen<PayoutHelperViewModel>().PageTitle);
+            TestApp.Run("back", "run PayoutCommand");
+            var helper = TestApp.Screen<PayoutHelperViewModel>();
+            Assert.Equal(("Payout", false), (helper.PageTitle, helper.IsFromDashBoard));
             TestApp.Run("run VerifyCommand");
             TestApp.Screen<KYCHelperViewModel>();
             TestApp.Backend.SetKycStatus(email, "completed");
