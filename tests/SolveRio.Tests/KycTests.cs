@@ -200,7 +200,7 @@ namespace SolveRio.Tests
         public void SubmitWithoutTheDocumentsShowsTheServersMessageAndStays()
         {
             var email = TestApp.SignUp();
-            TestApp.Run("open SelectDocViewModel", "tap btn_passport", "run SaveContinueCommand", "tap btn_continue", "run SaveContinueCommand");
+            TestApp.Run("open SelectDocViewModel", "tap btn_passport", "run SaveContinueCommand", "run SaveContinueCommand", "run SaveContinueCommand");
             Assert.Equal("Please upload: passport, address, selfie", Ok());
             TestApp.Screen<UploadSelfieViewModel>();
             Assert.Equal("no", TestApp.Backend.Find(email).Kyc);
