@@ -267,9 +267,10 @@ namespace SolveRio.Tests
         public void ExpiredTokensAreRenewedInParallelAndAnUnusableRefreshTokenEndsTheSession()
         {
             var email = SignUp();
+            TestApp.Run("run VerificationStatusCommand");
             var renewals = Phone.Log.Count(l => l.Contains("auth/token/renew"));
             TestApp.Backend.ExpireTokens(email);
-            TestApp.Run("run VerificationStatusCommand", "back"); // the dashboard's reloads renew in parallel
+            TestApp.Run("back"); // the dashboard's two reloads are answered 401 and renew in parallel
             Assert.True(Phone.Log.Count(l => l.Contains("auth/token/renew")) >= renewals + 2);
             Assert.Null(TestApp.Dialog);
             TestApp.Screen<DashBoardViewModel>();
