@@ -325,6 +325,6 @@ namespace FFImageLoading.Cross
             }
         }
 
-        public override string Describe() => ImageBitmap == null && ImageResource == 0 && ImagePath != null ? ImagePath : base.Describe();
+        public override string Describe() => ImageBitmap == null && ImageResource == 0 && ImageUri == null && ImagePath != null ? ImagePath : base.Describe();
     }
 }
