@@ -56,7 +56,9 @@ namespace SolveRio.Tests
         public void PayoutOpensTheHelperUntilKycIsCompletedThenTheOptions()
         {
             var email = TestApp.SignUp();
-            TestApp.Run("run VerificationStatusCommand");
+            TestApp.Run("run PersonalDetailCommand", "back", "run PayoutCommand");
+            Assert.Equal("Payout", TestApp.Screen<PayoutHelperViewModel>().PageTitle);
+            TestApp.Run("back", "run VerificationStatusCommand");
             Assert.Equal("Verification status", TestApp.Screen<PayoutHelperViewModel>().PageTitle);
             TestApp.Run("back", "run PayoutCommand");
             var helper = TestApp.Screen<PayoutHelperViewModel>();

@@ -1769,6 +1769,10 @@ namespace SolveRio.ViewModels.Dashboard
                 }
                 else
                 {
+                    Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
+                    {
+                        new Tuple<string, object>(AppConstants.NavigationParamKeys.IsFromDashBoard, false)
+                    };
                     await NavigationService.Navigate<PayoutHelperViewModel>();
                 }
             }

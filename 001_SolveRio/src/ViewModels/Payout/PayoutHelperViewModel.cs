@@ -63,8 +63,6 @@ namespace SolveRio.ViewModels.Payout
                         if (item.Item1.Equals(AppConstants.NavigationParamKeys.IsFromDashBoard))
                             IsFromDashBoard = (bool)item.Item2;
                     }
-                    // Taken once: the dashboard's payout path sets no parameters and must not read it again.
-                    navigationParameter.Parameters.RemoveAll(p => p.Item1.Equals(AppConstants.NavigationParamKeys.IsFromDashBoard));
                 }
                 // The dashboard opens this screen by itself on a "retry" status until this is set.
                 if (IsFromDashBoard)
