@@ -55,8 +55,14 @@ namespace SolveRio
             }
             catch (Exception)
             {
-                await NavigationService.Navigate<TutorialViewModel>();
-
+                try
+                {
+                    await NavigationService.Navigate<TutorialViewModel>();
+                }
+                catch (Exception ex)
+                {
+                    Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(nameof(AppStart), ex);
+                }
             }
         }
     }

@@ -43,7 +43,7 @@ namespace SolveRio.Backend
             app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First().TrimEnd('/') + "/";
     }
 
-    /// <summary>One request: its user (from the bearer token), JSON or form body, query and route values.</summary>
+    /// <summary>One request: its user (from the bearer token), JSON or form body (else the query), query and route values.</summary>
     sealed class Call
     {
         public HttpContext Http;
@@ -59,7 +59,7 @@ namespace SolveRio.Backend
         {
             if (Body.ValueKind == JsonValueKind.Object && Body.TryGetProperty(k, out var v))
                 return v.ValueKind switch { JsonValueKind.String => v.GetString(), JsonValueKind.Null => null, _ => v.GetRawText() };
-            return Form != null && Form.ContainsKey(k) ? Form[k].ToString() : null;
+            return Form != null && Form.ContainsKey(k) ? Form[k].ToString() : Query(k);
         }
 
         public decimal Num(string k) => decimal.TryParse(Str(k), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
@@ -137,7 +137,7 @@ namespace SolveRio.Backend
                     var c = new Call { Http = ctx };
                     if (ctx.Request.HasFormContentType)
                         c.Form = await ctx.Request.ReadFormAsync();
-                    else
+                    else if (!HttpMethods.IsGet(ctx.Request.Method)) // a GET's body is not read, as servers and proxies drop it
                     {
                         var text = await new StreamReader(ctx.Request.Body).ReadToEndAsync();
                         try { if (text.Length > 0) c.Body = JsonDocument.Parse(text).RootElement; } catch (JsonException) { }

@@ -97,6 +97,10 @@ namespace SolveRio.Tests
             TestApp.Run("run ResendCommand");
             var second = TestApp.Backend.LastCode(email);
             Assert.NotEqual(first, second);
+            var nulls = TestApp.NullReferences;
+            TestApp.Offline("run ResendCommand", "ok");
+            TestApp.Offline("set VerificationCode " + second, "run VerifyCommand", "ok");
+            Assert.Equal((nulls, true, second), (TestApp.NullReferences, TestApp.Screen<VerifyEmailViewModel>().ButtonEnabled, TestApp.Backend.LastCode(email)));
             Do("VerifyCommand", ("VerificationCode", first));
             Assert.Equal("The code is not correct", Answer());
             Do("VerifyCommand", ("VerificationCode", second));
@@ -229,6 +233,21 @@ namespace SolveRio.Tests
             Assert.Null(TestApp.Backend.Find(email).Passcode);
             Assert.DoesNotContain(email, Data.GetPinData());
             Assert.Equal((false, 0), (Data.GetIsUserLogin(), Data.GetPinAttempt()));
+
+            // The tenth failure logs out with no forgot-PIN choice left to cancel.
+            TestApp.Run("run LoginInCommand");
+            LogIn(email);
+            Pin("1234");
+            Pin("1234");
+            TestApp.Run("run LogOutCommand", "run LoginInCommand");
+            Data.SetPinAttempt(9);
+            Data.SetLastPinAttempt(DateTime.Now.AddMinutes(-6));
+            LogIn(email);
+            Pin("0000");
+            Assert.Equal("You have entered an incorrect pin several times.You have to login again.", Answer());
+            Assert.Null(TestApp.Dialog);
+            TestApp.Screen<WelcomeViewModel>();
+            Assert.Equal((false, 0, null), (Data.GetIsUserLogin(), Data.GetPinAttempt(), TestApp.Backend.Find(email).Passcode));
         }
 
         [Fact]
@@ -292,6 +311,9 @@ namespace SolveRio.Tests
             Assert.Equal("Your session expired, please re-login", Answer());
             TestApp.Screen<WelcomeViewModel>();
             Assert.False(Data.GetIsUserLogin());
+            // The handler (of the splash, built logged out) logged the user out and dropped the PIN.
+            Assert.Null(Data.GetAccessToken());
+            Assert.DoesNotContain(email, Data.GetPinData() ?? "");
         }
 
         [Fact]

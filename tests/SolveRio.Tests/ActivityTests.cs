@@ -78,7 +78,7 @@ namespace SolveRio.Tests
         [Fact]
         public void UploadButtonsFollowTheirFlagsAndAStoredPictureIsShownOnReturn()
         {
-            TestApp.SignUp();
+            var email = TestApp.SignUp();
             TestApp.Run("open UploadAddProofViewModel");
             Assert.Contains("#btn_continue is disabled", TestApp.Run("tap btn_continue"));
             Assert.Contains("#btn_upload is disabled", TestApp.Run("tap btn_upload"));
@@ -86,6 +86,18 @@ namespace SolveRio.Tests
             TestApp.Run("type spn_address_type Utility bill", "tap btn_choose_lib", "file " + NewFile("bill.pdf"), "tap btn_upload", "ok");
             TestApp.Run("open UploadAddProofViewModel");
             Assert.Equal("res:empty_img_pdf", Image("addproof_image").Describe());
+            // A new picture for the stored document waits for its upload; the placeholder type is no type.
+            TestApp.Run("tap btn_choose_lib", "file " + NewFile("bill.png"));
+            Assert.Contains("#btn_continue is disabled", TestApp.Run("tap btn_continue"));
+            TestApp.Run("open UploadAddProofViewModel", "type spn_address_type SELECT TYPE", "tap btn_continue");
+            Assert.Equal("Information: Please Select Address Document Type", Ok());
+            // A stored type that the list lacks counts as none.
+            var nulls = TestApp.NullReferences;
+            lock (TestApp.Backend)
+                TestApp.Backend.Find(email).Docs["address"].DocType = "lease";
+            TestApp.Run("open UploadAddProofViewModel", "tap btn_choose_lib", "file " + NewFile("bill.png"));
+            var proof = TestApp.Screen<UploadAddProofViewModel>();
+            Assert.Equal((nulls, false, false), (TestApp.NullReferences, proof.UploadAddProofEnabled, proof.SaveContinueEnabled));
 
             TestApp.Run("open UploadIDViewModel", "tap idfront_image", "tap btn_choose_lib", "file " + NewFile("front.png"), "tap btn_upload_front", "ok");
             TestApp.Run("open UploadIDViewModel");

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Threading;
 using Android.App;
 using Android.Widget;
 using MvvmCross;
@@ -56,7 +57,7 @@ namespace SolveRio.Tests
                 u.Txns.Add(Txn(u, "payin", "EPG", 30.6m, 3));
                 u.Txns.Add(Txn(u, "payin", "BTFR", 12.24m, 2, "pending"));
                 u.Txns.Add(Txn(u, "payout", "cj", 15m, 1));
-                u.KycComment = "Your documents are being reviewed";
+                u.KycComment = "Your documents are \"being reviewed\""; // sent with escaped quotes
                 u.Kyc = "pending";
             });
             dash = Revisit();
@@ -64,8 +65,16 @@ namespace SolveRio.Tests
             var latest = Assert.Single(dash.UserHistory);
             Assert.Equal(("Payout", "15.00 €", "Fees: 0.20 €"), (latest.DisplayType, latest.SelectedAmountValue, latest.TotalFees));
             Assert.Equal("Processing 12.24 €", Assert.Single(dash.BankPayinHistory).SelectedAmountValue);
-            Assert.Equal(("Your documents are being reviewed", "Yellow", false), (dash.VerificationMessage, dash.VerificationMessageColor, dash.VerifyEnabled));
+            Assert.Equal(("Your documents are \"being reviewed\"", "Yellow", false), (dash.VerificationMessage, dash.VerificationMessageColor, dash.VerifyEnabled));
             Assert.Empty(Phone.Errors);
+
+            // Away for longer than the 30-second silent refresh, then back: the refresh goes on.
+            TestApp.Run("run ContactUsCommand");
+            Thread.Sleep(31000);
+            TestApp.Run("back");
+            var loads = Phone.Log.Count(l => l.Contains("tweet/dashboard"));
+            Thread.Sleep(31000);
+            Assert.True(Phone.Log.Count(l => l.Contains("tweet/dashboard")) > loads);
         }
 
         [Theory]
@@ -127,6 +136,9 @@ namespace SolveRio.Tests
             var vm = TestApp.Screen<ChangeCurrencyViewModel>();
             Assert.Equal(("GBP", false, true), (vm.CurrentUser.CurrencyCode, vm.IsCheckedDollar, vm.IsCheckedPound));
             Assert.Equal("GBP", TestApp.Backend.Find(email).Currency);
+
+            TestApp.Offline("run ChangeCurrencyInEuroCommand"); // no answer: the radios show the saved pound again
+            Assert.Equal(("GBP", false, true), (vm.CurrentUser.CurrencyCode, vm.IsCheckedEuro, vm.IsCheckedPound));
         }
 
         [Fact]
@@ -183,6 +195,7 @@ namespace SolveRio.Tests
             TestApp.Backend.SetKycStatus(email, "completed");
             var dash = Reopen();
             Assert.True(dash.DemoModeEnabled && dash.IsForDemoMode);
+            dash.BaseKYCStatus = null; // as before its background load has answered
             Assert.Contains("[hook] VerifyWithPIN()", TestApp.Run("set IsForDemoMode false", "run DemoModeCommand"));
             Assert.True(dash.ShowVerifyWithPIN);
             TestApp.EnterPin("9999");

@@ -113,6 +113,15 @@ namespace SolveRio.Tests
             var docs = TestApp.Backend.Find(email).Docs;
             Assert.Equal(("image/png", "application/pdf"), (docs["idfront"].ContentType, docs["idback"].ContentType));
 
+            // A side picked again and not uploaded keeps Continue off after the other side's upload.
+            TestApp.Run("tap idfront_image", "tap btn_choose_lib", "file " + NewFile("front2.png"),
+                "tap idback_image", "tap btn_choose_lib", "file " + NewFile("back2.png"), "tap btn_upload_front", "ok");
+            Assert.False(id.SaveContinueEnabled);
+            TestApp.Run("tap idfront_image", "tap btn_choose_lib", "file " + NewFile("front3.png"), "tap btn_upload_back", "ok");
+            Assert.False(id.SaveContinueEnabled);
+            TestApp.Run("tap btn_upload_front", "ok");
+            Assert.True(id.SaveContinueEnabled);
+
             TestApp.Run("tap btn_continue");
             Assert.False(TestApp.Screen<UploadAddProofViewModel>().KYCData.HasPassport);
             Assert.Empty(Phone.Errors);
@@ -200,7 +209,8 @@ namespace SolveRio.Tests
         public void SubmitWithoutTheDocumentsShowsTheServersMessageAndStays()
         {
             var email = TestApp.SignUp();
-            TestApp.Run("open SelectDocViewModel", "tap btn_passport", "run SaveContinueCommand", "run SaveContinueCommand", "run SaveContinueCommand");
+            TestApp.Run("open SelectDocViewModel", "tap btn_passport", "run SaveContinueCommand", "type spn_address_type Utility bill",
+                "run SaveContinueCommand", "run SaveContinueCommand");
             Assert.Equal("Please upload: passport, address, selfie", Ok());
             TestApp.Screen<UploadSelfieViewModel>();
             Assert.Equal("no", TestApp.Backend.Find(email).Kyc);

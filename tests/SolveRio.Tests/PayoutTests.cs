@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using SolveRio.Backend;
 using SolveRio.ViewModels.Dashboard;
@@ -147,6 +148,16 @@ namespace SolveRio.Tests
             Assert.Equal("Balance: 0.00 € (0.00000000 BTC)", amount.BalanceWithLabel);
             TestApp.Run("set EnteredAmount 5", "run ContinueCommand");
             Assert.Equal("Amount should be greater than or equal to 10 €", Alert());
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE"); // a comma-decimal phone; the field types a dot
+            try
+            {
+                TestApp.Run("set EnteredAmount 9.5", "run ContinueCommand");
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
+            Assert.Equal("Amount should be greater than or equal to 10 €", Alert());
             TestApp.Run("set EnteredAmount 20", "run ContinueCommand");
             Assert.Equal("Amount should be less than or equal to total amount", Alert());
             TestApp.Screen<PayoutBankAmountViewModel>();
@@ -159,6 +170,8 @@ namespace SolveRio.Tests
             var bank = Bank(Iban.Substring(0, 4) + "9" + Iban.Substring(5));
             Assert.Equal(("The IBAN check digits are not valid", "Red"), (bank.BankDetailMessage, bank.BankDetailMessageColor));
             TestApp.Screen<PayoutBankViewModel>();
+            TestApp.Offline("run ContinueCommand", "ok"); // no answer: the search ends
+            Assert.Equal((null, "Red"), (bank.BankDetailMessage, bank.BankDetailMessageColor));
             TestApp.Run("set IBANnumber " + Iban.Substring(2), "run ContinueCommand", "set EnteredAmount 10", "run ContinueCommand");
             TestApp.Screen<PayoutSummaryViewModel>();
             // The balance is spent elsewhere while the summary is shown: the server refuses the payment.

@@ -4,6 +4,7 @@ using System.Linq;
 using Acr.UserDialogs;
 using Android.App;
 using MvvmCross.ViewModels;
+using Plugin.Connectivity;
 using SolveRio.Backend;
 using SolveRio.ViewModels.Passcode;
 using SolveRio.ViewModels.Registration;
@@ -58,6 +59,23 @@ namespace SolveRio.Tests
         }
 
         public static IMvxViewModel Current => Phone.CurrentViewModel;
+
+        /// <summary>Null dereferences the app has logged so far (each is caught and logged where it happens).</summary>
+        public static int NullReferences => Phone.Log.Count(l => l.Contains(nameof(NullReferenceException)));
+
+        /// <summary>Runs typed lines with the device offline, so each server call fails as on a network failure.</summary>
+        public static void Offline(params string[] lines)
+        {
+            CrossConnectivity.Current.IsConnected = false;
+            try
+            {
+                Run(lines);
+            }
+            finally
+            {
+                CrossConnectivity.Current.IsConnected = true;
+            }
+        }
 
         /// <summary>The screen shown, which must be a <typeparamref name="T"/> (given a few seconds on a loaded machine).</summary>
         public static T Screen<T>() where T : class

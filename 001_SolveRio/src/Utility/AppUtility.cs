@@ -78,6 +78,10 @@ namespace SolveRio.Utility
         /// </summary>
         public static void  UnAuthorisedPopUp(object sender)
         {
+            // One alert at a time: later callers find it visible and add none.
+            if (isVisible)
+                return;
+            isVisible = true;
             UserDialogs.Instance.Alert(new AlertConfig
             {
                 Message = AppResources.Lbl_Unauthorized,

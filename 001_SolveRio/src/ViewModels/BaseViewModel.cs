@@ -307,12 +307,15 @@ namespace SolveRio.ViewModels
             try
             {
                 UserEmail = Mvx.IoCProvider.Resolve<IPersistData>().GetUserEmail();
+                // The handler may belong to a view model built before this login or these PINs, so
+                // the list is read again from storage and the stored e-mail names the user.
+                UsersPinList = JsonConvert.DeserializeObject<ObservableCollection<UserPinData>>(Mvx.IoCProvider.Resolve<IPersistData>().GetPinData() ?? string.Empty);
 
-                // Both emails are lowercased, so "A@x" and "a@x" match; only the first matching
-                // entry is removed.
-                if (UsersPinList != null && UsersPinList.Any(a => a.UserEmail.ToLower() == CurrentUser.Email.ToLower()))
+                // The emails are compared ignoring case, so "A@x" and "a@x" match; only the first
+                // matching entry is removed.
+                if (UsersPinList != null && UsersPinList.Any(a => string.Equals(a.UserEmail, UserEmail, StringComparison.OrdinalIgnoreCase)))
                 {
-                    var pinOfCurrentUser = UsersPinList.FirstOrDefault(a => a.UserEmail.ToLower() == CurrentUser.Email.ToLower());
+                    var pinOfCurrentUser = UsersPinList.FirstOrDefault(a => string.Equals(a.UserEmail, UserEmail, StringComparison.OrdinalIgnoreCase));
                     if (pinOfCurrentUser != null)
                     {
                         if (UsersPinList.Count > 0)
@@ -681,7 +684,7 @@ namespace SolveRio.ViewModels
             try
             {
                 // Case-sensitive comparison; "Declined" would not match.
-                if (DemoModeEnabled && this.BaseKYCStatus.Data.KycStatus == "declined")
+                if (DemoModeEnabled && this.BaseKYCStatus?.Data?.KycStatus == "declined")
                 {
                     this.IsForDemoMode = true;
                     UserDialogs.Instance.Alert("Please contact us at\u00A0info@company.example", "Information", "ok");
@@ -710,7 +713,7 @@ namespace SolveRio.ViewModels
             try
             {
                 ShowVerifyWithPIN = false;
-                if(DemoModeEnabled && this.BaseKYCStatus.Data.KycStatus == "declined")
+                if(DemoModeEnabled && this.BaseKYCStatus?.Data?.KycStatus == "declined")
                 {
                     UserDialogs.Instance.Alert("Please contact us at\u00A0info@company.example", "Information", "ok");
                     return;
@@ -724,7 +727,7 @@ namespace SolveRio.ViewModels
                     {
                         this.IsForDemoMode = !IsForDemoMode;
                     }
-                    else
+                    else if (response != null)
                     {
                         UserDialogs.Instance.Alert(response.Message);
                     }

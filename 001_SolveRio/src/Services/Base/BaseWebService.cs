@@ -41,9 +41,9 @@ namespace SolveRio.Services.Base
 
                         PrintResponce(response.Content);
 
-                        // Every backslash is removed from the body before parsing, here and for T
-                        // below. The POST, PUT and DELETE paths parse the raw content.
-                        var objResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<SolveRio.Models.ApiResponse.Base.BaseResponse>(response.Content.Replace("\\", ""), settings);
+                        // The body is parsed as it came, here and for T below, as on the POST, PUT
+                        // and DELETE paths.
+                        var objResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<SolveRio.Models.ApiResponse.Base.BaseResponse>(response.Content, settings);
                         // The backend can report an expired session inside an HTTP 200 body
                         // through Code, so this check runs on the parsed body, not on the status
                         // line. An empty body parses to null, and reading Code then throws; the
@@ -63,6 +63,9 @@ namespace SolveRio.Services.Base
                                     MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetAccessToken(result.Data.AccessToken);
                                     MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetRefreshToken(result.Data.RefreshToken);
 
+                                    // The old headers go, so the retry carries only the new token.
+                                    foreach (var header in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(request.Parameters, p => p.Type == RestSharp.Portable.ParameterType.HttpHeader)))
+                                        request.Parameters.Remove(header);
                                     return await ExecuteGet<T>(request, isTokenToBeSent);
                                 }
                             }
@@ -102,7 +105,7 @@ namespace SolveRio.Services.Base
 
                         // This is also reached after the 401 and 404 branches, so the caller still
                         // gets the body parsed as T even when a session alert was shown.
-                        return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(response.Content.Replace("\\", ""), settings);
+                        return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(response.Content, settings);
 
                     case System.Net.HttpStatusCode.Unauthorized:
                         // For these HTTP-level errors the alert has no OK label, and the method
@@ -269,6 +272,9 @@ namespace SolveRio.Services.Base
                                     {
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetAccessToken(result.Data.AccessToken);
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetRefreshToken(result.Data.RefreshToken);
+                                        // The old headers go, so the retry carries only the new token.
+                                        foreach (var header in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(request.Parameters, p => p.Type == RestSharp.Portable.ParameterType.HttpHeader)))
+                                            request.Parameters.Remove(header);
                                         return await ExecutePost<T>(request, isTokenToBeSent);
                                     }
                                 }
@@ -387,6 +393,9 @@ namespace SolveRio.Services.Base
                                     {
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetAccessToken(result.Data.AccessToken);
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetRefreshToken(result.Data.RefreshToken);
+                                        // The old headers go, so the retry carries only the new token.
+                                        foreach (var header in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(request.Parameters, p => p.Type == RestSharp.Portable.ParameterType.HttpHeader)))
+                                            request.Parameters.Remove(header);
                                         return await ExecuteDelete<T>(request, isTokenToBeSent);
                                     }
                                 }
@@ -482,6 +491,9 @@ namespace SolveRio.Services.Base
                                     {
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetAccessToken(result.Data.AccessToken);
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetRefreshToken(result.Data.RefreshToken);
+                                        // The old headers go, so the retry carries only the new token.
+                                        foreach (var header in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(request.Parameters, p => p.Type == RestSharp.Portable.ParameterType.HttpHeader)))
+                                            request.Parameters.Remove(header);
                                         return await ExecutePut<T>(request, isTokenToBeSent);
                                     }
                                 }
@@ -642,7 +654,7 @@ namespace SolveRio.Services.Base
             {
                 // This client has no BaseAddress, so url must be absolute; AppBaseUrl is not
                 // applied here.
-                var client = GetHttpClient();
+                using var client = GetHttpClient();
 
                 string token = MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().GetAccessToken();
 
@@ -655,7 +667,7 @@ namespace SolveRio.Services.Base
                 {
 
 
-                    System.Net.Http.HttpResponseMessage response = await client.PutAsync(url, multipartFormDataContent);
+                    using System.Net.Http.HttpResponseMessage response = await client.PutAsync(url, multipartFormDataContent);
 
                     // The status code is not checked, so whatever body comes back is parsed as T.
                     // A body that is not JSON throws and ends in the alert below.

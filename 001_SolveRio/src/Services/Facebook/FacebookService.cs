@@ -8,7 +8,7 @@ namespace SolveRio.Services.Facebook
     {
         public async Task<string> GetEmailAsync(string accessToken)
         {
-            var request = new HttpClient();
+            using var request = new HttpClient();
             // GetStringAsync throws on a non-success status; unlike the backend services, this
             // method does not catch it.
             var response = await request.GetStringAsync("https://graph.facebook.com/me?fields=email&access_token=" + accessToken);

@@ -11,7 +11,7 @@ namespace SolveRio.Services.Google
         {
             // The header is built as tokenType then accessToken, so "Bearer" and "abc" give
             // "Authorization: Bearer abc".
-            var request = new HttpClient
+            using var request = new HttpClient
             {
                 DefaultRequestHeaders =
                 {

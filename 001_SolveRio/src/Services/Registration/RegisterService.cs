@@ -60,7 +60,9 @@ namespace SolveRio.Services.Registration
                     OsVersion= AppUtility.GetOSVersion(),
                     Devicetoken = Mvx.IoCProvider.Resolve<IPersistData>().GetDeviceToken()
                 };
-                request.AddJsonBody(body);
+                // A GET carries no body, so the fields go in the query string.
+                foreach (var field in Newtonsoft.Json.Linq.JObject.FromObject(body).Properties())
+                    request.AddQueryParameter(field.Name, field.Value.ToString());
                 return await BaseWebService.ExecuteGet<RegisterResponse>(request,true);
             }
             catch (System.Exception ex)
@@ -187,8 +189,8 @@ namespace SolveRio.Services.Registration
 
                 var serverPrivateKeys = asym.ImportKeyPair(serverPrivateKeyBinary, CryptographicPrivateKeyBlobType.Pkcs1RsaPrivateKey);
 
-                //Convert the encrypted string into a byte array
-                byte[] encryptedBytes = Encoding.UTF8.GetBytes(encryptedString);
+                //Convert the encrypted base64 string, as Encrypt gives it, into a byte array
+                byte[] encryptedBytes = Convert.FromBase64String(encryptedString);
 
                 //reassemble the message - we use the server's private keys
                 var dec = WinRTCrypto.CryptographicEngine.Decrypt(serverPrivateKeys, encryptedBytes);

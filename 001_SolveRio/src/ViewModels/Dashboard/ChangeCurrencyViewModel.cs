@@ -235,9 +235,10 @@ namespace SolveRio.ViewModels.Dashboard
         /// <summary>
         /// On code 200 the stored currency becomes the code the server returns, not newCurrency. On
         /// code 450 the message is shown, and after dismissal the profile is reloaded to re-sync
-        /// the radios. On any other code, dismissal resets the stored currency to "EUR", but the
-        /// radios are not redrawn until the next ViewAppeared. If an exception is thrown, the
-        /// radios keep the selection made before the call.
+        /// the radios. No response redraws the radios from the unchanged stored code. On any
+        /// other code, dismissal resets the stored currency to "EUR", but the radios are not
+        /// redrawn until the next ViewAppeared. If an exception is thrown, the radios keep the
+        /// selection made before the call.
         /// </summary>
         async void ProcessChageCurrencyCommand(string oldCurrency, string newCurrency)
         {
@@ -255,7 +256,12 @@ namespace SolveRio.ViewModels.Dashboard
                 {
                     CurrentUser.CurrencyCode = response.Data.CurrencyCode;
                 }
-                else if (response?.Code == 450)
+                else if (response == null)
+                {
+                    // The failed call has had its own alert; the radios go back to the saved code.
+                    ViewAppeared();
+                }
+                else if (response.Code == 450)
                 {
                     UserDialogs.Instance.Alert(new AlertConfig()
                     {

@@ -865,6 +865,7 @@ namespace SolveRio.ViewModels.Dashboard
         private TimeSpan duration;
         private TimeSpan previousDuration;
         private Timer payoutTimer;
+        private bool _isPolling;
 
         #region Navigation Buttons
 
@@ -924,6 +925,8 @@ namespace SolveRio.ViewModels.Dashboard
         {
             base.ViewAppearing();
             InDashBoard = true;
+            // A loop that ended while the dashboard was away starts again.
+            ShowTimer();
             GetDashboardData(true);
             IsTouchIDEnabled = Mvx.IoCProvider.Resolve<IPersistData>().GetTouchIDLogin();
             ShowTouchIDPop = false;
@@ -946,15 +949,23 @@ namespace SolveRio.ViewModels.Dashboard
         {
             base.ViewDisappeared();
             InDashBoard = false;
+            // The countdown stops while away; the load on the next appearance starts it again.
+            payoutTimer?.Stop();
         }
 
         /// <summary>
-        /// This starts the 30-second polling loop. It is fire-and-forget, because the constructor
-        /// cannot await it.
+        /// This starts the 30-second polling loop unless it still runs. It is fire-and-forget,
+        /// because the constructor cannot await it.
         /// </summary>
         private async void ShowTimer()
         {
+            if (_isPolling)
+            {
+                return;
+            }
+            _isPolling = true;
             await WaitAndExecute(30000);
+            _isPolling = false;
         }
 
         /// <summary>
@@ -1186,6 +1197,10 @@ namespace SolveRio.ViewModels.Dashboard
                     // A 401 ends the refresh without changing any displayed value.
                     if (outResponse?.Code == 401)
                     {
+                        if (ShowLoader)
+                        {
+                            Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
+                        }
                         return;
                     }
                     // These links are copied to static properties on every refresh for use outside
@@ -1310,7 +1325,7 @@ namespace SolveRio.ViewModels.Dashboard
                         BankTranferData = outBankPayinResponse.BtfrData;
                         ShowBankPayinHistory = true;
                     }
-                    else if (outUserHistoryResponse != null)
+                    else if (outBankPayinResponse != null)
                     {
                         BankPayinHistory = new ObservableCollection<UserTransaction>();
                         ShowBankPayinHistory = false;
@@ -1478,7 +1493,7 @@ namespace SolveRio.ViewModels.Dashboard
                         if (!string.IsNullOrEmpty(LatestData.ProfilePic))
                         {
                             GetDocumentResponse outImageData = await CommonService.ProcessToGetImage(AppConstants.DocumentType.Avatar);
-                            if (!string.IsNullOrEmpty(outImageData?.Data?.Url.ToString()))
+                            if (!string.IsNullOrEmpty(outImageData?.Data?.Url?.ToString()))
                             {
                                 if (IsiOS)
                                 {
@@ -1763,7 +1778,7 @@ namespace SolveRio.ViewModels.Dashboard
                 {
                     Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
                     {
-                        new Tuple<string, object> (AppConstants.NavigationParamKeys.IsForWalletTransfer, AppDashboardData.AllowWalletTransfer)
+                        new Tuple<string, object> (AppConstants.NavigationParamKeys.IsForWalletTransfer, AppDashboardData?.AllowWalletTransfer ?? false)
                     };
                     await NavigationService.Navigate<PayoutViewModel>();
                 }
@@ -1841,7 +1856,7 @@ namespace SolveRio.ViewModels.Dashboard
                         GetProfileData();
                     }
                 }
-                else
+                else if (outResponse != null)
                 {
                     UserDialogs.Instance.Alert(outResponse.Message, "", OKLabel);
                 }

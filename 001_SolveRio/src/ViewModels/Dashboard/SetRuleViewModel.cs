@@ -212,7 +212,7 @@ namespace SolveRio.ViewModels.Dashboard
                 }
                 else
                 {
-                    UserDialogs.Instance.Alert("Amount must be at least 0.10" + BaseViewModel.CurrencySymbol, null, OKLabel);
+                    UserDialogs.Instance.Alert(string.Format(MinAmountFormat, MinAmount.ToString("0.00", CultureInfo.InvariantCulture)), null, OKLabel);
                 }
             }
             catch (Exception ex)

@@ -350,7 +350,7 @@ namespace SolveRio.ViewModels.Dashboard
         /// <summary>
         /// Processes the transactions command.
         /// </summary>
-        private void ProcessTransactionsCommand()
+        private async void ProcessTransactionsCommand()
         {
             try
             {
@@ -358,8 +358,8 @@ namespace SolveRio.ViewModels.Dashboard
                 PayInSelected = false;
                 PayOutSelected = false;
                 // Type filter values are 0 for all, 1 for pay-in and 2 for payout. The load is
-                // started without waiting for it.
-                getUserHistoryAll(0);
+                // awaited, so its failure reaches the catch below.
+                await getUserHistoryAll(0);
 
             }
             catch (Exception ex)
@@ -406,6 +406,12 @@ namespace SolveRio.ViewModels.Dashboard
             // Called with arguments 1 and 50 on every filter switch. No further pages are fetched
             // here.
             var response = await DashboardService.ProcessToGetUserHistoryAll(1, 50, Type);
+            // A reply for a tab that is no longer selected is dropped; the selected tab's own
+            // load fills the list.
+            if (Type != (PayOutSelected ? 2 : PayInSelected ? 1 : 0))
+            {
+                return;
+            }
             if (response?.Data != null && response.Data.Count > 0)
             {
                 ShowNoDataFound = false;

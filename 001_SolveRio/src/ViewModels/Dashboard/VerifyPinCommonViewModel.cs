@@ -288,8 +288,9 @@ namespace SolveRio.ViewModels.Dashboard
                     OkText = "Continue",
                     CancelText = CancelTitle
                 };
-                // If the user cancels, nothing changes and no server call is made.
-                var ok = await UserDialogs.Instance.ConfirmAsync(config);
+                // If the user cancels, nothing changes and no server call is made. Ten or more
+                // failures force the logout, so no choice is offered then.
+                var ok = NumberOfAttempt >= 10 || await UserDialogs.Instance.ConfirmAsync(config);
                 if (ok)
                 {
                     Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
@@ -344,6 +345,7 @@ namespace SolveRio.ViewModels.Dashboard
             catch (Exception e)
             {
                 ButtonEnabled = true;
+                Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(nameof(VerifyPinCommonViewModel), e);
             }
         }

@@ -103,9 +103,10 @@ namespace SolveRio.ViewModels.KYC
                     if (IsForFirstTime)
                     {
                         // The placeholder inserted by the constructor has Value "SELECT TYPE", so
-                        // this case-insensitive match is true while nothing real is picked, and
-                        // upload stays disabled.
-                        if (SelectedAddressType.Value.ToLower() == "Select Type".ToLower())
+                        // this case-insensitive match is true while nothing real is picked (or the
+                        // stored type is not in the list), and upload stays disabled. A real type
+                        // offers the upload; continuing waits for it.
+                        if (SelectedAddressType == null || SelectedAddressType.Value.ToLower() == "Select Type".ToLower())
                         {
                             UploadAddProofEnabled = false;
                             SaveContinueEnabled = false;
@@ -113,12 +114,12 @@ namespace SolveRio.ViewModels.KYC
                         else
                         {
                             UploadAddProofEnabled = true;
-                            SaveContinueEnabled = true;
+                            SaveContinueEnabled = false;
                         }
                         HasImageChanged = true;
                         IsForFirstTime = false;
                     }
-                    else if (OldAddProofBytes == AddProofBytes)
+                    else if (OldAddProofBytes != null && OldAddProofBytes.SequenceEqual(AddProofBytes))
                     {
                         // The image on file is unchanged, so there is nothing to upload and
                         // continuing is allowed.
@@ -131,7 +132,7 @@ namespace SolveRio.ViewModels.KYC
                         // A new image must be uploaded before continuing. Upload is offered only
                         // once a real type is selected.
                         HasImageChanged = true;
-                        if (SelectedAddressType.Value.ToLower() == "Select Type".ToLower())
+                        if (SelectedAddressType == null || SelectedAddressType.Value.ToLower() == "Select Type".ToLower())
                         {
                             UploadAddProofEnabled = false;
                         }
@@ -327,9 +328,10 @@ namespace SolveRio.ViewModels.KYC
         {
             try
             {
-                if (SelectedAddressType != null)
+                if (SelectedAddressType != null && SelectedAddressType.Value.ToLower() != "Select Type".ToLower())
                 {
-                    // The Key of the selection is stored, not its display Value.
+                    // The Key of the selection is stored, not its display Value. The placeholder
+                    // counts as no selection.
                     KYCData.AddressProof = SelectedAddressType.Key;
                     // The shared parameter list is replaced, not appended to, so the next screen
                     // receives only KYCData.
@@ -358,7 +360,7 @@ namespace SolveRio.ViewModels.KYC
                 GetDocumentResponse imageData = await CommonService.ProcessToGetImage(AppConstants.DocumentType.Address);
                 // Only a non-empty document URL counts as a document on file. Without one, the
                 // user cannot continue until an upload succeeds.
-                if (!String.IsNullOrEmpty(imageData?.Data?.Url.ToString()))
+                if (!String.IsNullOrEmpty(imageData?.Data?.Url?.ToString()))
                     if (!imageData.Data.ContentType.ToLower().Contains("pdf"))
                     {
                         AddProofImage = imageData.Data.Url.ToString();
@@ -366,7 +368,7 @@ namespace SolveRio.ViewModels.KYC
                         {
                             using (var response = await client.GetAsync(imageData.Data.Url))
                             {
-                                byte[] imageBytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                                byte[] imageBytes = await response.Content.ReadAsByteArrayAsync();
                                 OldAddProofBytes = imageBytes;
                                 // Here IsForFirstTime is still true and the placeholder is still
                                 // selected, so the setter's first-time branch disables both
@@ -427,7 +429,7 @@ namespace SolveRio.ViewModels.KYC
                     UploadAddProofEnabled = false;
                     SaveContinueEnabled = true;
                 }
-                else
+                else if (base64Bytes != null)
                 {
                     UserDialogs.Instance.Alert(base64Bytes.Message, "", OKLabel);
                 }

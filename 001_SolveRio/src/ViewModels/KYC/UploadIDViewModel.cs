@@ -422,7 +422,7 @@ namespace SolveRio.ViewModels.KYC
                 var backimageData = await
                 Services.Common.CommonService.ProcessToGetImage(DocumentType.IdBack);
 
-                if (!string.IsNullOrEmpty(frontimageData?.Data?.Url.ToString()))
+                if (!string.IsNullOrEmpty(frontimageData?.Data?.Url?.ToString()))
                 {
                     // Content types containing "pdf", e.g. "application/pdf", are not previewed; a
                     // bundled placeholder image is shown instead.
@@ -440,7 +440,7 @@ namespace SolveRio.ViewModels.KYC
                     }
 
                 }
-                if (!string.IsNullOrEmpty(backimageData?.Data?.Url.ToString()))
+                if (!string.IsNullOrEmpty(backimageData?.Data?.Url?.ToString()))
                 {
                     if (!backimageData.Data.ContentType.ToLower().Contains("pdf"))
                     {
@@ -490,17 +490,18 @@ namespace SolveRio.ViewModels.KYC
                     // Only code 200 counts as success. The front button then stays grey until a
                     // new image is picked.
                     UploadIDFrontEnabled = false;
-                    // Continue opens only if the back side is also present. That can be bytes
-                    // already picked or an image loaded from an earlier upload.
-                    if ((IDBackBytes != null && IDBackBytes.Length > 0) || !string.IsNullOrEmpty(IDBackImage))
+                    // Continue opens only if the back side is also on file. That can be bytes
+                    // already uploaded or an image loaded from an earlier upload; bytes picked and
+                    // not uploaded keep the back's upload button on.
+                    if (!UploadIDBackEnabled && ((IDBackBytes != null && IDBackBytes.Length > 0) || !string.IsNullOrEmpty(IDBackImage)))
                     {
                         SaveContinueEnabled = true;
                     }
                 }
-                else
+                else if (response != null)
                 {
                     // Any other code only shows the server's message. The buttons keep their
-                    // state, so the user can retry.
+                    // state, so the user can retry. A failed call has had its own alert.
                     UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                 }
             }
@@ -525,12 +526,12 @@ namespace SolveRio.ViewModels.KYC
                     // Mirrors the front upload: the back button greys out, and Continue waits for
                     // the front side.
                     UploadIDBackEnabled = false;
-                    if ((IDFrontBytes != null && IDFrontBytes.Length > 0) || !string.IsNullOrEmpty(IDFrontImage))
+                    if (!UploadIDFrontEnabled && ((IDFrontBytes != null && IDFrontBytes.Length > 0) || !string.IsNullOrEmpty(IDFrontImage)))
                     {
                         SaveContinueEnabled = true;
                     }
                 }
-                else
+                else if (response != null)
                 {
                     UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                 }

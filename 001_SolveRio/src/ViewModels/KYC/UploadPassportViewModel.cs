@@ -313,7 +313,7 @@ namespace SolveRio.ViewModels.KYC
 
                 // An earlier passport upload, either image or PDF, is enough to allow continuing.
                 // Without one, Continue stays grey.
-                if (!string.IsNullOrEmpty(data?.Data?.Url.ToString()))
+                if (!string.IsNullOrEmpty(data?.Data?.Url?.ToString()))
                 {
                     if (!data.Data.ContentType.ToLower().Contains("pdf"))
                     {
@@ -360,10 +360,10 @@ namespace SolveRio.ViewModels.KYC
                     UploadEnabled = false;
                     SaveContinueEnabled = true;
                 }
-                else
+                else if (response != null)
                 {
                     // Other codes only show the server's message and leave the buttons as they
-                    // were.
+                    // were. A failed call has had its own alert.
                     UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                 }
             }

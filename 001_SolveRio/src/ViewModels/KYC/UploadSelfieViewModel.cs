@@ -366,7 +366,7 @@ namespace SolveRio.ViewModels.KYC
             try
             {
                 GetDocumentResponse response = await CommonService.ProcessToGetImage(AppConstants.DocumentType.Selfie);
-                if (!string.IsNullOrEmpty(response?.Data?.Url.ToString()))
+                if (!string.IsNullOrEmpty(response?.Data?.Url?.ToString()))
                 {
                     if (!response.Data.ContentType.ToLower().Contains("pdf"))
                     {
@@ -414,7 +414,7 @@ namespace SolveRio.ViewModels.KYC
                     UploadSelfieEnabled = false;
                     SaveContinueEnabled = true;
                 }
-                else
+                else if (data != null)
                 {
                     UserDialogs.Instance.Alert(data.Message, "", OKLabel);
                 }

@@ -188,7 +188,8 @@ namespace SolveRio.ViewModels.MangeAmount
             catch (Exception ex)
             {
                 // An exception from the service call skips the StopIndicator above, so it is
-                // stopped here. ButtonEnabled is not reset on this path.
+                // stopped here, and the button comes back for a retry.
+                ButtonEnabled = true;
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(nameof(PaymentConfirmOptionViewModel), ex);
             }
@@ -203,10 +204,10 @@ namespace SolveRio.ViewModels.MangeAmount
                 var paymentResult = await FundService.ProcessToInitiatePayment(InitiatePaymentRequestValue);
                 ButtonEnabled = true;
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (paymentResult?.Data != null)
+                if (paymentResult?.Data?.RedirectUrl != null)
                 {
-                    // The gateway screen reads both of these keys. RedirectUrl must not be null
-                    // here, because ToString is called on it.
+                    // The gateway screen reads both of these keys; without a RedirectUrl the
+                    // server's message is shown below.
                     Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
                     {
                         new Tuple<string, object>(AppConstants.NavigationParamKeys.PaymentURL, paymentResult.Data.RedirectUrl.ToString()),
@@ -229,6 +230,7 @@ namespace SolveRio.ViewModels.MangeAmount
 			}
 			catch (Exception ex)
 			{
+                ButtonEnabled = true;
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(nameof(PaymentConfirmOptionViewModel), ex);
             }

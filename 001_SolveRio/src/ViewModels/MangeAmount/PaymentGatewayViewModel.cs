@@ -197,14 +197,16 @@ namespace SolveRio.ViewModels.MangeAmount
                         Mvx.IoCProvider.Resolve<IFirebaseAnalytics>().PrintFirebaseAnalytics(FirebasePanelEvent.FirstTopUp, true);
                     }
                 }
-                // Navigation happens whether or not the event was recorded. An exception before
-                // this point leaves the user on the payment page.
+                // Navigation happens whether or not the event was recorded; an exception before
+                // this point navigates in the catch below.
                 await NavigationService.Navigate<FundingDoneViewModel>();
             }
             catch (Exception ex)
             {
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(nameof(PaymentGatewayViewModel), ex);
+                // The payment itself succeeded, so the success screen still follows.
+                await NavigationService.Navigate<FundingDoneViewModel>();
             }
         }
         #endregion

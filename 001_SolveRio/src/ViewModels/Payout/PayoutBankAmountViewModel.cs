@@ -35,6 +35,7 @@ namespace SolveRio.ViewModels.Payout
 
         ICommand _backCommand;
         ICommand _continueCommand;
+        Timer _timer;
 
         public string PageTitle => $"Payout";
         /// <summary>
@@ -189,6 +190,12 @@ namespace SolveRio.ViewModels.Payout
             CurrencySign = CurrencySymbol;
             Init();
         }
+        public override void ViewDisappeared()
+        {
+            base.ViewDisappeared();
+            // The next appearance's breakdown starts a new one.
+            _timer?.Stop();
+        }
         public override void ViewAppeared()
         {
             base.ViewAppeared();
@@ -244,7 +251,7 @@ namespace SolveRio.ViewModels.Payout
                     var balance = response.Data.CryptoExchangeValue + " " + response.Data.CurrencySymbol;
                     var btc = string.Format(BTCFormat, response.Data.CryptoBalance);
                     BalanceWithLabel = "Balance: " + balance + " " + btc;
-                    TotalAmountValue = Convert.ToDouble(response.Data.CryptoExchangeValue);
+                    TotalAmountValue = Convert.ToDouble(response.Data.CryptoExchangeValue, Utility.AppConstants.EngCulture());
                     CurrencySign = response.Data.CurrencySymbol;
                     if (response?.Data?.ToListLockedTran == true)
                     {
@@ -264,7 +271,7 @@ namespace SolveRio.ViewModels.Payout
             {
                 if (!string.IsNullOrEmpty(EnteredAmount))
                 {
-                    if (Convert.ToDouble(EnteredAmount) <= TotalAmountValue)
+                    if (Convert.ToDouble(EnteredAmount, Utility.AppConstants.EngCulture()) <= TotalAmountValue)
                     {
                         ContinueEnabled = true;
                     }
@@ -281,6 +288,7 @@ namespace SolveRio.ViewModels.Payout
             }
             catch (Exception ex)
             {
+                ContinueEnabled = false;
                 Mvx.IoCProvider.Resolve<Helper.HelperInterface.IAppLogger>().DebugLog("PayoutSkrillViewModel", ex);
             }
         }
@@ -314,10 +322,12 @@ namespace SolveRio.ViewModels.Payout
                     BalanceWithLabel = "Balance: " + TotalAmount + " " + BTCAmount;
                     // From here on, TotalAmountValue is the available payout fiat amount, not the
                     // dashboard exchange value.
-                    TotalAmountValue = Convert.ToDouble(response.PayOutDetaiilsData.PayoutBalanceAAvailableFiat);
-                    Timer timer = new Timer();
-                    timer.Interval = 1000;
-                    timer.Start();
+                    TotalAmountValue = Convert.ToDouble(response.PayOutDetaiilsData.PayoutBalanceAAvailableFiat, Utility.AppConstants.EngCulture());
+                    // One timer at a time: the one of an earlier appearance goes.
+                    _timer?.Dispose();
+                    _timer = new Timer();
+                    _timer.Interval = 1000;
+                    _timer.Start();
                 }
             }
             catch (Exception ex)
@@ -363,9 +373,9 @@ namespace SolveRio.ViewModels.Payout
         {
             try
             {
-                if (Convert.ToDouble(EnteredAmount) >= Helper.AppStorageData.MinPayoutAmount)
+                if (Convert.ToDouble(EnteredAmount, Utility.AppConstants.EngCulture()) >= Helper.AppStorageData.MinPayoutAmount)
                 {
-                    if (Convert.ToDouble(EnteredAmount) <= TotalAmountValue)
+                    if (Convert.ToDouble(EnteredAmount, Utility.AppConstants.EngCulture()) <= TotalAmountValue)
                     {
 
                         // Amount is sent in cents. Convert.ToInt64 rounds to the nearest whole
@@ -374,7 +384,7 @@ namespace SolveRio.ViewModels.Payout
                         // cast. IBAN and SWIFT code come unchanged from the bank screen.
                         PayoutSummaryRequest payoutSummaryRequest = new PayoutSummaryRequest
                         {
-                            Amount = Convert.ToInt64(Convert.ToDouble(EnteredAmount) * 100),
+                            Amount = Convert.ToInt64(Convert.ToDouble(EnteredAmount, Utility.AppConstants.EngCulture()) * 100),
                             Type = "cj",
                             SkrillUsa = "NO_MATCH",
                             PayeeIban = PayoutRequest.PayeeIban,

@@ -372,7 +372,9 @@ namespace SolveRio.ViewModels.Payout
 
                         // The server's IBAN error is shown in red. Continue stays enabled, so the
                         // user can edit the IBAN and check again.
-                        BankDetailMessage = response.Errors.Iban;
+                        // No answer, or one without an IBAN error, shows the server's message
+                        // (a failed call has had its own alert).
+                        BankDetailMessage = response?.Errors?.Iban ?? response?.Message;
                         BankDetailMessageColor = "Red";
                         ContinueEnabled = true;
                     }

@@ -308,7 +308,7 @@ namespace SolveRio.ViewModels.Payout
 
                         PayoutCode = payoutSummaryResponseSkrill.Data.Code;
                     }
-                    else if (payoutSummaryResponseSkrill.Errors != null)
+                    else if (payoutSummaryResponseSkrill?.Errors != null)
                     {
                         // On either alert, OK closes the screen, so Continue cannot be reached
                         // without a fresh summary code.
@@ -326,7 +326,7 @@ namespace SolveRio.ViewModels.Payout
                     {
                         UserDialogs.Instance.Alert(new AlertConfig
                         {
-                            Message = payoutSummaryResponseSkrill.Message,
+                            Message = payoutSummaryResponseSkrill?.Message,
                             OkText = OKLabel,
                             OnAction = () =>
                             {
@@ -376,7 +376,7 @@ namespace SolveRio.ViewModels.Payout
 
                         PayoutCode = payoutSummaryResponseCJ.Data.Code;
                     }
-                    else if (payoutSummaryResponseCJ.Errors != null)
+                    else if (payoutSummaryResponseCJ?.Errors != null)
                     {
                         UserDialogs.Instance.Alert(new AlertConfig
                         {
@@ -392,7 +392,7 @@ namespace SolveRio.ViewModels.Payout
                     {
                         UserDialogs.Instance.Alert(new AlertConfig
                         {
-                            Message = payoutSummaryResponseCJ.BeneficiaryEmail,
+                            Message = payoutSummaryResponseCJ?.Message,
                             OkText = OKLabel,
                             OnAction = () =>
                             {

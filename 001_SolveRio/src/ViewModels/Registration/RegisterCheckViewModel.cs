@@ -237,6 +237,8 @@ namespace SolveRio.ViewModels.Registration
             }
             catch (Exception ex)
             {
+                ButtonEnabled = true;
+                MvvmCross.Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 MvvmCross.Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(nameof(RegisterCheckViewModel), ex);
             }
         }

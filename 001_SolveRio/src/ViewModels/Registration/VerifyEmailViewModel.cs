@@ -206,8 +206,9 @@ namespace SolveRio.ViewModels.Registration
                         Mvx.IoCProvider.Resolve<IPersistData>().SetUserData(JsonConvert.SerializeObject(response.Data.UserData));
                         NavigationService.Navigate<CreatePinViewModel>();
                     }
-                    else
+                    else if (response != null)
                     {
+                        // A failed call has had its own alert; the button comes back below.
                         UserDialogs.Instance.Alert(new AlertConfig()
                         {
                             Message = response.Message,
@@ -255,7 +256,7 @@ namespace SolveRio.ViewModels.Registration
                     Mvx.IoCProvider.Resolve<IMixPanelAnalytics>().TrackEvent(MixPanelEvent.ResendCodeEvent);
                     VerificationCode = string.Empty;
                 }
-                else
+                else if (response != null)
                 {
                     Acr.UserDialogs.UserDialogs.Instance.Alert(response.Message, "", AppResources.Lbl_OK);
                 }

@@ -90,15 +90,14 @@ namespace SolveRio.ViewModels.Registration
             NavigationService.Close(this);
         }
 
-        private void ProcessIAmNewCommand()
+        private async void ProcessIAmNewCommand()
         {
             try
             {
                 Mvx.IoCProvider.Resolve<IMixPanelAnalytics>().TrackEvent(MixPanelEvent.NewUserVisitedEvent);
-                // Navigate is not awaited, so the buttons come back on as soon as navigation
-                // starts.
+                // The buttons stay off until the navigation has finished.
                 ButtonEnabled = false;
-                NavigationService.Navigate<RegisterViewModel>();
+                await NavigationService.Navigate<RegisterViewModel>();
                 ButtonEnabled = true;
             }
             catch (Exception ex)
@@ -107,14 +106,14 @@ namespace SolveRio.ViewModels.Registration
             }
         }
 
-        private void ProcessLoginInCommand()
+        private async void ProcessLoginInCommand()
         {
             try
             {
                 Mvx.IoCProvider.Resolve<IMixPanelAnalytics>().TrackEvent(MixPanelEvent.ExistingUserVisitedEvent);
-                // Same disable and re-enable around a navigation call that is not awaited.
+                // Same disable and re-enable around the awaited navigation.
                 ButtonEnabled = false;
-                NavigationService.Navigate<LoginViewModel>();
+                await NavigationService.Navigate<LoginViewModel>();
                 ButtonEnabled = true;
             }
             catch (Exception ex)

@@ -158,7 +158,7 @@ namespace SolveRio.Droid.Views.KYC
                 if (test.Enabled == true)
                 {
                     var e_intent = new Intent(Intent.ActionSend);
-                    e_intent.SetType("plain/text");
+                    e_intent.SetType("text/plain");
                     e_intent.PutExtra(Intent.ExtraEmail, new[] { email });
                     // When that package is enabled, the send intent is bound to it so no app
                     // chooser is shown.
@@ -170,7 +170,7 @@ namespace SolveRio.Droid.Views.KYC
                     // Otherwise the intent is left unbound, so the system picks or offers any app
                     // that handles ACTION_SEND.
                     var e_intent = new Intent(Intent.ActionSend);
-                    e_intent.SetType("plain/text");
+                    e_intent.SetType("text/plain");
                     e_intent.PutExtra(Intent.ExtraEmail, new[] { email });
                     StartActivity(e_intent);
                 }

@@ -187,14 +187,14 @@ namespace SolveRio.Droid.Views.KYC
                                     // The type comes from the content resolver, not the file name,
                                     // and is matched by substring. That is why both "image/jpeg"
                                     // and "application/pdf" match.
-                                    string type = ContentResolver.GetType(myUri);
+                                    string type = ContentResolver.GetType(myUri) ?? string.Empty;
                                     if (type.Contains("jpeg") || type.Contains("png")||type.Contains("pdf"))
                                     {
                                         ImageView imageView = new ImageView(this);
                                         imageView.SetImageURI(data.Data);
                                         Bitmap drawingCacheBitmap = imageView.DrawingCache;
                                         Bitmap decodeTemp = BitmapFactory.DecodeFile(GetString(Resource.String.app_name));
-                                        Stream inputStream = ContentResolver.OpenInputStream(myUri);
+                                        using Stream inputStream = ContentResolver.OpenInputStream(myUri);
                                         byte[] inputbytes = CommonAndroid.GetByteFromStream(inputStream);
                                         // The limit is strictly under 5,000,000 bytes, so a file
                                         // of exactly 5,000,000 bytes is refused. The whole file is
@@ -331,7 +331,7 @@ namespace SolveRio.Droid.Views.KYC
                                 Bitmap drawingCacheBitmap = BitmapFactory.DecodeFile(GetString(Resource.String.app_name));
                                 // The file is read as a file URI through the content resolver to
                                 // get the raw JPEG bytes, not a re-encoded bitmap.
-                                Stream inputStream = ContentResolver.OpenInputStream(Uri.FromFile(imgFile));
+                                using Stream inputStream = ContentResolver.OpenInputStream(Uri.FromFile(imgFile));
                                 byte[] inputbytes = CommonAndroid.GetByteFromStream(inputStream);
 
                                 if (inputbytes.Length < 5000000)

@@ -172,7 +172,7 @@ namespace SolveRio.Droid.Views.KYC
                                 {
                                     global::Android.Net.Uri selectedImage = data.Data;
                                     string FilePath = data.Data.Path;
-                                    string FileType = ContentResolver.GetType(selectedImage);
+                                    string FileType = ContentResolver.GetType(selectedImage) ?? string.Empty;
                                     // MIME types are matched by substring, so for example
                                     // "image/jpeg", "image/png" and "application/pdf" all pass.
                                     if (FileType.Contains("jpeg") || FileType.Contains("png") || FileType.Contains("pdf"))
@@ -181,7 +181,7 @@ namespace SolveRio.Droid.Views.KYC
                                         img.SetImageURI(data.Data);
                                         Bitmap bitmap = img.DrawingCache;
                                         Bitmap _bitmap = BitmapFactory.DecodeFile(GetString(Resource.String.imgPath));
-                                        Stream inputStream = ContentResolver.OpenInputStream(selectedImage);
+                                        using Stream inputStream = ContentResolver.OpenInputStream(selectedImage);
 
                                         byte[] data1 = (byte[])CommonAndroid.GetByteFromStream(inputStream);
                                         // The limit is in bytes and strict: 4,999,999 bytes is
@@ -355,7 +355,7 @@ namespace SolveRio.Droid.Views.KYC
                                 ImageView img = new ImageView(this);
                                 img.SetImageURI(global::Android.Net.Uri.FromFile(backImageFile));
                                 Bitmap _bitmap = BitmapFactory.DecodeFile(GetString(Resource.String.imgPath));
-                                Stream inputStream = ContentResolver.OpenInputStream(global::Android.Net.Uri.FromFile(backImageFile));
+                                using Stream inputStream = ContentResolver.OpenInputStream(global::Android.Net.Uri.FromFile(backImageFile));
                                 byte[] data1 = (byte[])CommonAndroid.GetByteFromStream(inputStream);
 
                                 if (data1.Length < 5000000)

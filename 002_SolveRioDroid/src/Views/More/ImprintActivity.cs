@@ -77,7 +77,7 @@ namespace SolveRio.Droid.Views.More
                 if (contactUsPackageInfo.Enabled)
                 {
                     var emailintent = new Intent(Intent.ActionSend);
-                    emailintent.SetType("plain/text");
+                    emailintent.SetType("text/plain");
                     emailintent.PutExtra(Intent.ExtraEmail, new string[] { email });
                     // Pinning the package skips the app chooser and opens the mail app directly.
                     emailintent.SetPackage("com.google.android.gm");
@@ -88,7 +88,7 @@ namespace SolveRio.Droid.Views.More
                     // This path runs only when the package is installed but disabled. No package
                     // is pinned here, so the system picks a handler.
                     var emailintent = new Intent(Intent.ActionSend);
-                    emailintent.SetType("plain/text");
+                    emailintent.SetType("text/plain");
                     emailintent.PutExtra(Intent.ExtraEmail, new string[] { email });
                     StartActivity(emailintent);
                 }

@@ -99,6 +99,7 @@ namespace SolveRio.Models.ApiResponse.Payout
             }
         }
         private TimeSpan _dateRefernce;
+        private Timer _timer;
 
         /// <summary>
         /// Shows the remaining time at once, then starts a one-second timer that counts down from
@@ -108,26 +109,40 @@ namespace SolveRio.Models.ApiResponse.Payout
         {
             var durationTimeStamp = (PayoutTimer.ToUniversalTime() - DateTime.Now.ToUniversalTime());
             durationTimeStamp.ToString("hh\\:mm\\:ss", AppConstants.EngCulture());
+            // One countdown an item: setting the timer again replaces the running one.
+            _timer?.Dispose();
             Timer t = new Timer { Interval = 1000 };
             t.Elapsed += T_Elapsed;
             t.Start();
-            // hh shows only the hours part, so days are dropped (1.02:00:00 shows 02:00:00) and a
-            // negative span shows no sign.
-            DisplayTimeValue = durationTimeStamp.ToString("hh\\:mm\\:ss", AppConstants.EngCulture());
+            _timer = t;
+            // The hours count the days too, so 1.02:00:00 shows 26:00:00.
+            DisplayTimeValue = ShowTime(durationTimeStamp);
             previousDuration = durationTimeStamp;
 
         }
+        /// <summary>
+        /// Hours (with the days in them), minutes and seconds, for example 26:00:05.
+        /// </summary>
+        private static string ShowTime(TimeSpan span) =>
+            ((int)span.TotalHours).ToString("00", AppConstants.EngCulture()) + span.ToString("\\:mm\\:ss", AppConstants.EngCulture());
+
         /// <summary>
         /// System.Timers raises Elapsed on a thread-pool thread, so ReloadTable and any bound views
         /// are reached off the UI thread.
         /// </summary>
         private void T_Elapsed(object sender, ElapsedEventArgs e)
         {
+            // The countdown ends at zero, and its timer with it.
+            if (previousDuration <= TimeSpan.Zero)
+            {
+                ((Timer)sender).Stop();
+                return;
+            }
             var duration = previousDuration;
             // Displays one second less than previousDuration, then stores that same value, so
             // display and state stay equal; for example, 00:00:10 becomes 00:00:09.
             duration = duration.Subtract(new TimeSpan(0, 0, 1));
-            DisplayTimeValue = duration.ToString("hh\\:mm\\:ss", AppConstants.EngCulture());
+            DisplayTimeValue = ShowTime(duration);
             duration = previousDuration;
             previousDuration = duration.Subtract(new TimeSpan(0, 0, 1));
             ReloadTable?.Invoke();
