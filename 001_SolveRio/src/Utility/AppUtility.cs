@@ -70,6 +70,13 @@ namespace SolveRio.Utility
             return did;
         }
 
+        /// <summary>
+        /// A remaining time as hours (with the days in them), minutes and seconds, for example
+        /// 26:00:05.
+        /// </summary>
+        public static string ShowTime(TimeSpan span) =>
+            ((int)span.TotalHours).ToString("00", AppConstants.EngCulture()) + span.ToString("\\:mm\\:ss", AppConstants.EngCulture());
+
         static bool isVisible = false;
 
         /// <summary>

@@ -1354,10 +1354,9 @@ namespace SolveRio.ViewModels.Dashboard
                         DateTime OldestPayoutDateTime = outResponse.Data.OldestPayoutTimer.ToUniversalTime();
                         // Both ends are taken in UTC, so the device time zone cancels out. For
                         // example, a payout time of 14:00:00 UTC read at 12:30:15 UTC gives
-                        // 01:29:45. The "hh" format shows only the hours part of the TimeSpan, not
-                        // days, so 26 hours reads as 02:00:00.
+                        // 01:29:45. The hours count the days too, so 26 hours reads as 26:00:00.
                         duration = OldestPayoutDateTime - DateTime.Now.ToUniversalTime();
-                        OldestPayoutTimer = duration.ToString(@"hh\:mm\:ss",AppConstants.EngCulture());
+                        OldestPayoutTimer = AppUtility.ShowTime(duration);
                         // This method runs on every 30-second refresh. Stopping the previous
                         // countdown first keeps only one timer ticking. Otherwise each timer left
                         // running would subtract its own second per tick from the same
@@ -1382,13 +1381,13 @@ namespace SolveRio.ViewModels.Dashboard
                             if (IsiOS)
                             {
                                 LblAvailableIn = "PAY OUT available in ";
-                                LblTimeStamp = duration.ToString(@"hh\:mm\:ss", AppConstants.EngCulture());
+                                LblTimeStamp = AppUtility.ShowTime(duration);
                                 LblH = "h";
                                 LblPayout = "";
                             }
                             else
                             {
-                                LblPayout = "PAY OUT available in " + duration.ToString(@"hh\:mm\:ss", AppConstants.EngCulture()) + " h";
+                                LblPayout = "PAY OUT available in " + AppUtility.ShowTime(duration) + " h";
                             }
                             
                         }
@@ -1460,11 +1459,11 @@ namespace SolveRio.ViewModels.Dashboard
         {
             if (IsiOS)
             {
-                LblTimeStamp = previousDuration.Subtract(new TimeSpan(0, 0, 1)).ToString(@"hh\:mm\:ss", AppConstants.EngCulture());
+                LblTimeStamp = AppUtility.ShowTime(previousDuration.Subtract(new TimeSpan(0, 0, 1)));
             }
             else
             {
-                LblPayout = "PAY OUT available in " + previousDuration.Subtract(new TimeSpan(0, 0, 1)).ToString(@"hh\:mm\:ss", AppConstants.EngCulture()) + " h";
+                LblPayout = "PAY OUT available in " + AppUtility.ShowTime(previousDuration.Subtract(new TimeSpan(0, 0, 1))) + " h";
             }
             previousDuration = previousDuration.Subtract(new TimeSpan(0, 0, 1));
         }

@@ -116,16 +116,10 @@ namespace SolveRio.Models.ApiResponse.Payout
             t.Start();
             _timer = t;
             // The hours count the days too, so 1.02:00:00 shows 26:00:00.
-            DisplayTimeValue = ShowTime(durationTimeStamp);
+            DisplayTimeValue = AppUtility.ShowTime(durationTimeStamp);
             previousDuration = durationTimeStamp;
 
         }
-        /// <summary>
-        /// Hours (with the days in them), minutes and seconds, for example 26:00:05.
-        /// </summary>
-        private static string ShowTime(TimeSpan span) =>
-            ((int)span.TotalHours).ToString("00", AppConstants.EngCulture()) + span.ToString("\\:mm\\:ss", AppConstants.EngCulture());
-
         /// <summary>
         /// System.Timers raises Elapsed on a thread-pool thread, so ReloadTable and any bound views
         /// are reached off the UI thread.
@@ -142,7 +136,7 @@ namespace SolveRio.Models.ApiResponse.Payout
             // Displays one second less than previousDuration, then stores that same value, so
             // display and state stay equal; for example, 00:00:10 becomes 00:00:09.
             duration = duration.Subtract(new TimeSpan(0, 0, 1));
-            DisplayTimeValue = ShowTime(duration);
+            DisplayTimeValue = AppUtility.ShowTime(duration);
             duration = previousDuration;
             previousDuration = duration.Subtract(new TimeSpan(0, 0, 1));
             ReloadTable?.Invoke();
