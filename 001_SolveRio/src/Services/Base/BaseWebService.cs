@@ -63,9 +63,7 @@ namespace SolveRio.Services.Base
                                     MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetAccessToken(result.Data.AccessToken);
                                     MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetRefreshToken(result.Data.RefreshToken);
 
-                                    // The old headers go, so the retry carries only the new token.
-                                    foreach (var header in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(request.Parameters, p => p.Type == RestSharp.Portable.ParameterType.HttpHeader)))
-                                        request.Parameters.Remove(header);
+                                    RemoveHeaders(request);
                                     return await ExecuteGet<T>(request, isTokenToBeSent);
                                 }
                             }
@@ -150,6 +148,15 @@ namespace SolveRio.Services.Base
 
             return default;
         }
+        /// <summary>
+        /// The old headers go, so a retry after a token renewal carries only the new token.
+        /// </summary>
+        private static void RemoveHeaders(RestSharp.Portable.RestRequest request)
+        {
+            foreach (var header in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(request.Parameters, p => p.Type == RestSharp.Portable.ParameterType.HttpHeader)))
+                request.Parameters.Remove(header);
+        }
+
         private static async System.Threading.Tasks.Task<SolveRio.Models.ApiResponse.Registration.LoginResponse> RenewToken()
         {
             // This request is built here rather than through the Execute methods, so it carries no
@@ -272,9 +279,7 @@ namespace SolveRio.Services.Base
                                     {
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetAccessToken(result.Data.AccessToken);
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetRefreshToken(result.Data.RefreshToken);
-                                        // The old headers go, so the retry carries only the new token.
-                                        foreach (var header in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(request.Parameters, p => p.Type == RestSharp.Portable.ParameterType.HttpHeader)))
-                                            request.Parameters.Remove(header);
+                                        RemoveHeaders(request);
                                         return await ExecutePost<T>(request, isTokenToBeSent);
                                     }
                                 }
@@ -393,9 +398,7 @@ namespace SolveRio.Services.Base
                                     {
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetAccessToken(result.Data.AccessToken);
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetRefreshToken(result.Data.RefreshToken);
-                                        // The old headers go, so the retry carries only the new token.
-                                        foreach (var header in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(request.Parameters, p => p.Type == RestSharp.Portable.ParameterType.HttpHeader)))
-                                            request.Parameters.Remove(header);
+                                        RemoveHeaders(request);
                                         return await ExecuteDelete<T>(request, isTokenToBeSent);
                                     }
                                 }
@@ -491,9 +494,7 @@ namespace SolveRio.Services.Base
                                     {
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetAccessToken(result.Data.AccessToken);
                                         MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IPersistData>().SetRefreshToken(result.Data.RefreshToken);
-                                        // The old headers go, so the retry carries only the new token.
-                                        foreach (var header in System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(request.Parameters, p => p.Type == RestSharp.Portable.ParameterType.HttpHeader)))
-                                            request.Parameters.Remove(header);
+                                        RemoveHeaders(request);
                                         return await ExecutePut<T>(request, isTokenToBeSent);
                                     }
                                 }
