@@ -48,7 +48,7 @@ namespace SolveRio.Services.Base
                         // through Code, so this check runs on the parsed body, not on the status
                         // line. An empty body parses to null, and reading Code then throws; the
                         // catch below turns that into an alert and a default return.
-                        if (objResponse.Code == 401)
+                        if (objResponse.Code == SolveRio.Utility.AppConstants.UnAuthorisedCode)
                         {
                             // A null result and a result without an access token are handled the
                             // same way. Both fall through to the session-expired alert below.
@@ -270,7 +270,7 @@ namespace SolveRio.Services.Base
 
                             var baseResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<SolveRio.Models.ApiResponse.Base.BaseResponse>(response.Content, settings);
 
-                            if (baseResponse.Code == 401)
+                            if (baseResponse.Code == SolveRio.Utility.AppConstants.UnAuthorisedCode)
                             {
                                 var result = await RenewToken();
                                 if (result != null)
@@ -389,7 +389,7 @@ namespace SolveRio.Services.Base
 
                             // DELETE also treats a body Code of 400 as an expired session and
                             // tries a token renewal for it.
-                            if (baseResponse.Code == 401 || baseResponse.Code == 400)
+                            if (baseResponse.Code == SolveRio.Utility.AppConstants.UnAuthorisedCode || baseResponse.Code == SolveRio.Utility.AppConstants.AcceessFailed)
                             {
                                 var result = await RenewToken();
                                 if (result != null)
@@ -485,7 +485,7 @@ namespace SolveRio.Services.Base
 
                             var baseResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<SolveRio.Models.ApiResponse.Base.BaseResponse>(response.Content, settings);
 
-                            if (baseResponse.Code == 401)
+                            if (baseResponse.Code == SolveRio.Utility.AppConstants.UnAuthorisedCode)
                             {
                                 var result = await RenewToken();
                                 if (result != null)

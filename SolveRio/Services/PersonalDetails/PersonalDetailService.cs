@@ -42,7 +42,7 @@ namespace SolveRio.Services.PersonalDetails
                 var response = await BaseWebService.ExecutePut<UpdateProfileResponse>(request, true, false);
                 if (response != null)
                 {
-                    if (response.Code == 200)
+                    if (response.Code == AppConstants.SuccessCode)
                     {
                         return response;
                     }
@@ -74,7 +74,7 @@ namespace SolveRio.Services.PersonalDetails
                
                 if (response != null)
                 {
-                    if (response.Code == 200)
+                    if (response.Code == AppConstants.SuccessCode)
                     {
                         return response;
                     }

@@ -252,7 +252,7 @@ namespace SolveRio.ViewModels.Dashboard
                 });
                 IoCProvider.Resolve<IAppLoader>().StopIndicator();
 
-                if (response != null && response.Code == 200)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
                     CurrentUser.CurrencyCode = response.Data.CurrencyCode;
                 }
@@ -261,7 +261,7 @@ namespace SolveRio.ViewModels.Dashboard
                     // The failed call has had its own alert; the radios go back to the saved code.
                     ViewAppeared();
                 }
-                else if (response.Code == 450)
+                else if (response.Code == AppConstants.PageRefreshCode)
                 {
                     UserDialogs.Instance.Alert(new AlertConfig()
                     {

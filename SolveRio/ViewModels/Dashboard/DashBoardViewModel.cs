@@ -1047,7 +1047,7 @@ namespace SolveRio.ViewModels.Dashboard
                 Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
 
                 BaseResponse outResponse = await DashboardService.ProcessToLogOut();
-                if (outResponse?.Code == 200)
+                if (outResponse?.Code == AppConstants.SuccessCode)
                 {
                     AppStorageData.IsFirstTime = true;
                     AppConstants.ShowRatingPopUp = false;
@@ -1195,7 +1195,7 @@ namespace SolveRio.ViewModels.Dashboard
                 {
                     DashboardResponse outResponse = await DashboardService.ProcessToGetDashboardData();
                     // A 401 ends the refresh without changing any displayed value.
-                    if (outResponse?.Code == 401)
+                    if (outResponse?.Code == AppConstants.UnAuthorisedCode)
                     {
                         if (ShowLoader)
                         {
@@ -1419,7 +1419,7 @@ namespace SolveRio.ViewModels.Dashboard
                     }
                     // The two flags are always set as opposites. Code 445 selects the IsForRuleSet
                     // state, and any other code selects NotForRuleSet.
-                    if (outResponse.Code == 445)
+                    if (outResponse.Code == AppConstants.IsForRule)
                     {
                         IsForRuleSet = true;
                         NotForRuleSet = false;
@@ -1843,7 +1843,7 @@ namespace SolveRio.ViewModels.Dashboard
                 // UserPicBytes must be set by the view before this command runs. The bytes are
                 // sent as a ".png" avatar.
                 BaseResponse outResponse = await CommonService.ProcessToUploadImageData(UserPicBytes, AppConstants.DocumentType.Avatar, null, ".png");
-                if (outResponse != null && outResponse.Code == 200)
+                if (outResponse != null && outResponse.Code == AppConstants.SuccessCode)
                 {
                     IsProfileImage = true;
                     IsAddPhotoImage = false;

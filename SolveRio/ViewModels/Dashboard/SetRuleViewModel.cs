@@ -185,7 +185,7 @@ namespace SolveRio.ViewModels.Dashboard
 
                     Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
                     var response = await Services.Dashboard.DashboardService.ProcessToSetTweetAmount(SetAmount);
-                    if (response?.Code == 200)
+                    if (response?.Code == AppConstants.SuccessCode)
                     {
                         Mvx.IoCProvider.Resolve<IMixPanelAnalytics>().TrackEvent(MixPanelEvent.ConfirmConversionRuleEvent);
                         await NavigationService.Navigate<SetRuleDoneViewModel>();

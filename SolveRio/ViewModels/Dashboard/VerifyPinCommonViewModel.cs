@@ -12,6 +12,7 @@ using SolveRio.Helper.HelperInterface;
 using SolveRio.Models.PinData;
 using SolveRio.Properties;
 using SolveRio.Services.Registration;
+using SolveRio.Utility;
 using SolveRio.Validator.Passcode;
 
 
@@ -299,7 +300,7 @@ namespace SolveRio.ViewModels.Dashboard
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                     // Only code 200 counts as success. A null response shows no alert, and the
                     // button is re-enabled below.
-                    if (response != null && response.Code == 200)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         Mvx.IoCProvider.Resolve<IPersistData>().SetPinAttempt(0);
                         // Only the current user's stored PIN entry is removed. The list is saved
@@ -389,7 +390,7 @@ namespace SolveRio.ViewModels.Dashboard
                     CombinedOTP = OTP1 + OTP2 + OTP3 + OTP4;
                     var response = await RegisterService.ProcessToVerifiedPasscode(passcode);
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                    if (response != null && response.Code == 200)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         // A correct PIN resets the stored count to 0, which clears any lock on the
                         // next visit.

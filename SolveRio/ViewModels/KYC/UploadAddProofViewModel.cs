@@ -423,7 +423,7 @@ namespace SolveRio.ViewModels.KYC
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 // Only code 200 counts as success. It disables upload and enables continue, which
                 // is how a new image unlocks the selfie step.
-                if (base64Bytes != null && base64Bytes.Code == 200)
+                if (base64Bytes != null && base64Bytes.Code == AppConstants.SuccessCode)
                 {
                     UserDialogs.Instance.Alert(base64Bytes.Message, "", OKLabel);
                     UploadAddProofEnabled = false;

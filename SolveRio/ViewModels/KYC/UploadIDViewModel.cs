@@ -484,7 +484,7 @@ namespace SolveRio.ViewModels.KYC
                 var response = await
                     CommonService.ProcessToUploadImageData(IDFrontBytes, DocumentType.IdFront, null, Extension);
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response != null && response.Code == 200)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
                     UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                     // Only code 200 counts as success. The front button then stays grey until a
@@ -520,7 +520,7 @@ namespace SolveRio.ViewModels.KYC
                 var response = await
                     CommonService.ProcessToUploadImageData(IDBackBytes, DocumentType.IdBack, null, Extension);
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response != null && response.Code == 200)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
                     UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                     // Mirrors the front upload: the back button greys out, and Continue waits for

@@ -354,7 +354,7 @@ namespace SolveRio.ViewModels.KYC
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 // Only code 200 counts. Unlike the ID screen, one document suffices, so Continue
                 // opens straight away.
-                if (response != null && response.Code == 200)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
                     UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                     UploadEnabled = false;

@@ -334,7 +334,7 @@ namespace SolveRio.ViewModels.KYC
                 BaseResponse response = await KYCService.ProcessToSubmitKYC(KYCData);
                 ButtonEnabled = true;
                 IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response != null && response.Code == 200)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
                     NavigationService.Navigate<DocSubmittedViewModel>();
                 }
@@ -408,7 +408,7 @@ namespace SolveRio.ViewModels.KYC
                 IoCProvider.Resolve<IAppLoader>().ShowIndicator();
                 BaseResponse data = await CommonService.ProcessToUploadImageData(SelfieBytes, AppConstants.DocumentType.Selfie, null, Extension);
                 IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (data != null && data.Code == 200)
+                if (data != null && data.Code == AppConstants.SuccessCode)
                 {
                     UserDialogs.Instance.Alert(data.Message, "", OKLabel);
                     UploadSelfieEnabled = false;

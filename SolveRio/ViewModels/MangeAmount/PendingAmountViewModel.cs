@@ -105,7 +105,7 @@ namespace SolveRio.ViewModels.MangeAmount
                 Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
                 var response = await deleteCall();
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response?.Code == 200)
+                if (response?.Code == AppConstants.SuccessCode)
                     await LoadPendingTweets();
                 else if (response != null)
                     UserDialogs.Instance.Alert(response.Message, null, OKLabel);

@@ -153,7 +153,7 @@ namespace SolveRio.ViewModels.Passcode
                 ButtonEnabled = false;
                 var response = await RegisterService.ProcessToSetPasscode(CombinedOTP);
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response != null && response.Code == 200)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
                     SavePin(CombinedOTP);
                     await NavigationService.Navigate<DashBoardViewModel>();

@@ -9,6 +9,7 @@ using SolveRio.Models.ApiResponse.Payout;
 using SolveRio.Models.ApiResponse.Registration;
 using System.Threading.Tasks;
 using SolveRio.Services.PersonalDetails;
+using SolveRio.Utility;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -349,7 +350,7 @@ namespace SolveRio.ViewModels.Payout
                     var response = await PayoutService.CheckIBAN(IBANName);
 
                     // Only Code 200 counts as a found bank. Any other code takes the error branch.
-                    if (response?.Code == 200)
+                    if (response?.Code == AppConstants.SuccessCode)
                     {
                         BankDetailMessage = response.Data.BankName;
                         BankSwiftCode = response.Data.BankSwiftCode;

@@ -83,7 +83,7 @@ namespace SolveRio.ViewModels.Payout
                 var response = await PayoutService.CheckSkrillEmail(SkrillEmail);
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 ButtonEnabled = true;
-                if (response != null && response.Code == 200)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
                     // Amount in cents and skrill_usa as on the bank path.
                     var payoutRequest = new PayoutSummaryRequest

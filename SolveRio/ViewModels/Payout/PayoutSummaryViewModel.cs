@@ -452,7 +452,7 @@ namespace SolveRio.ViewModels.Payout
                         if (paymentResponse != null)
                         {
                             // Success is decided by the Code field of the response body.
-                            if (paymentResponse?.Code == 200)
+                            if (paymentResponse?.Code == AppConstants.SuccessCode)
                             {
                                 // Replaces the whole shared parameter list, so the result screen
                                 // sees only this one entry. On success that entry is IsSkrill true
@@ -491,7 +491,7 @@ namespace SolveRio.ViewModels.Payout
 
                         if (paymentResponse != null)
                         {
-                            if (paymentResponse?.Code == 200)
+                            if (paymentResponse?.Code == AppConstants.SuccessCode)
                             {
                                 // Same hand-off as the e-mail path, with IsSkrill false for the
                                 // IBAN route.

@@ -5,6 +5,7 @@ using MvvmCross;
 using MvvmCross.Commands;
 using SolveRio.Helper.HelperInterface;
 using SolveRio.Services.Registration;
+using SolveRio.Utility;
 using SolveRio.Validator.Registration;
 using System.Windows.Input;
 
@@ -104,7 +105,7 @@ namespace SolveRio.ViewModels.Registration
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
 
                     // On success the page closes only when the user taps OK.
-                    if (response6 != null && response6.Code == 200)
+                    if (response6 != null && response6.Code == AppConstants.SuccessCode)
                     {
                         UserDialogs.Instance.Alert(new AlertConfig()
                         {

@@ -9,6 +9,7 @@ using SolveRio.Helper.HelperInterface;
 using SolveRio.Models.ApiResponse.Registration;
 using SolveRio.Models.PinData;
 using SolveRio.Services.Registration;
+using SolveRio.Utility;
 using SolveRio.Validator.Registration;
 using System.Windows.Input;
 
@@ -73,7 +74,7 @@ namespace SolveRio.ViewModels.Registration
                     RegisterResponse response = await RegisterService.ProcessToForgottPassword(EmailAddress);
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
 
-                    if (response != null && response.Code == 200)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         // response.Data must be non-null here; otherwise the catch runs and no
                         // navigation happens. The PIN attempt counter restarts at zero.

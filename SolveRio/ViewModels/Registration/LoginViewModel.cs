@@ -177,7 +177,7 @@ namespace SolveRio.ViewModels.Registration
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                     if (response != null)
                     {
-                        if (response != null && response.Code == 200)
+                        if (response != null && response.Code == AppConstants.SuccessCode)
                         {
                             // After a 200, tokens, email and the serialized user data are saved
                             // before navigating, so the PIN screens start with a logged-in state.
@@ -201,7 +201,7 @@ namespace SolveRio.ViewModels.Registration
                                 NavigationService.Navigate(typeof(CreatePinViewModel));
                             }
                         }
-                        else if (response != null && response.Code == 444)
+                        else if (response != null && response.Code == AppConstants.VerifyEmailCode)
                         {
                             Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                             Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
@@ -215,7 +215,7 @@ namespace SolveRio.ViewModels.Registration
                             };
                             NavigationService.Navigate<VerifyEmailViewModel>();
                         }
-                        else if (response != null && response.Code == 447)
+                        else if (response != null && response.Code == AppConstants.SetPassCode)
                         {
                             Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                             Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
@@ -233,7 +233,7 @@ namespace SolveRio.ViewModels.Registration
                                 NavigationService.Navigate(typeof(CreatePinViewModel));
                             }
                         }
-                        else if (response != null && response.Code == 446)
+                        else if (response != null && response.Code == AppConstants.CheckTnCCode)
                         {
                             Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
                             {
@@ -459,7 +459,7 @@ namespace SolveRio.ViewModels.Registration
                     // UserData is missing.
                     string EmailAddress = response?.Data?.UserData?.Email;
 
-                    if (response != null && response.Code == 200)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         // The email is saved before the HasTnc check, so it is stored on both
                         // branches.
@@ -494,7 +494,7 @@ namespace SolveRio.ViewModels.Registration
                             NavigationService.Navigate(typeof(RegisterCheckViewModel));
                         }
                     }
-                    else if (response != null && response.Code == 444)
+                    else if (response != null && response.Code == AppConstants.VerifyEmailCode)
                     {
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
@@ -506,7 +506,7 @@ namespace SolveRio.ViewModels.Registration
                         };
                         NavigationService.Navigate<VerifyEmailViewModel>();
                     }
-                    else if (response != null && response.Code == 447)
+                    else if (response != null && response.Code == AppConstants.SetPassCode)
                     {
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
@@ -587,7 +587,7 @@ namespace SolveRio.ViewModels.Registration
                 {
                     string EmailAddress = response?.Data?.UserData?.Email;
 
-                    if (response != null && response.Code == 200)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
                         if (response.Data.UserData.HasTnc)
@@ -617,7 +617,7 @@ namespace SolveRio.ViewModels.Registration
                             NavigationService.Navigate(typeof(RegisterCheckViewModel));
                         }
                     }
-                    else if (response != null && response.Code == 444)
+                    else if (response != null && response.Code == AppConstants.VerifyEmailCode)
                     {
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
@@ -629,7 +629,7 @@ namespace SolveRio.ViewModels.Registration
                         };
                         NavigationService.Navigate<VerifyEmailViewModel>();
                     }
-                    else if (response != null && response.Code == 447)
+                    else if (response != null && response.Code == AppConstants.SetPassCode)
                     {
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
@@ -714,7 +714,7 @@ namespace SolveRio.ViewModels.Registration
                 {
                     string EmailAddress = response?.Data?.UserData?.Email;
 
-                    if (response != null && response.Code == 200)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
                         if (response.Data.UserData.HasTnc)
@@ -744,7 +744,7 @@ namespace SolveRio.ViewModels.Registration
                             NavigationService.Navigate(typeof(RegisterCheckViewModel));
                         }
                     }
-                    else if (response != null && response.Code == 444)
+                    else if (response != null && response.Code == AppConstants.VerifyEmailCode)
                     {
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
@@ -756,7 +756,7 @@ namespace SolveRio.ViewModels.Registration
                         };
                         NavigationService.Navigate<VerifyEmailViewModel>();
                     }
-                    else if (response != null && response.Code == 447)
+                    else if (response != null && response.Code == AppConstants.SetPassCode)
                     {
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);

@@ -189,7 +189,7 @@ namespace SolveRio.ViewModels.Registration
                     MvvmCross.Mvx.IoCProvider.Resolve<IPersistData>().SetRefreshToken(userData.RefreshToken);
                     var response = await RegisterService.AcceptTermCondition();
                     MvvmCross.Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                    if (response != null && response.Code == 200)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         // Login state, token and serialized user data are saved before navigating,
                         // so the passcode screens start from a stored session.

@@ -113,7 +113,7 @@ namespace SolveRio.ViewModels.Registration
                 ButtonEnabled = false;
                 var response = await RegisterService.ProcessToRegister(EmailAddress, Password, CPassword);
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response != null && (response.Code == 200 || response.Code == 444))
+                if (response != null && (response.Code == AppConstants.SuccessCode || response.Code == AppConstants.VerifyEmailCode))
                 {
                     Mvx.IoCProvider.Resolve<IMixPanelAnalytics>().TrackEvent(MixPanelEvent.RegisterWithEmailEvent);
                     var persistData = Mvx.IoCProvider.Resolve<IPersistData>();

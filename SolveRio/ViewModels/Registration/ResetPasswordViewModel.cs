@@ -226,7 +226,7 @@ namespace SolveRio.ViewModels.Registration
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                     // Only code 200 counts as success. Tapping OK on that alert turns the buttons
                     // back on and navigates to the welcome screen. A null response shows nothing.
-                    if (response != null && response.Code == 200)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         UserDialogs.Instance.Alert(new AlertConfig()
                         {
@@ -281,7 +281,7 @@ namespace SolveRio.ViewModels.Registration
                 ButtonEnabled = false;
                 RegisterResponse response = await RegisterService.ProcessToForgottPassword(EmailAddress);
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response != null && response.Code == 200)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
                     // On code 200 the returned tokens replace the stored ones. The entered code is
                     // cleared so the user types the new one.

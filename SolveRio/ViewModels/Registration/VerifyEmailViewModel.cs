@@ -196,7 +196,7 @@ namespace SolveRio.ViewModels.Registration
                     ButtonEnabled = false;
                     RegisterResponse response = await RegisterService.ProcessToVerifyCode(code);
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                    if (response != null && response.Code == 200)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         // On code 200 the login flag, tokens and serialized user data are all
                         // stored before navigating to PIN creation.
@@ -251,7 +251,7 @@ namespace SolveRio.ViewModels.Registration
                 ButtonEnabled = false;
                 RegisterResponse response = await RegisterService.ProcessToResendCode(EmailAddress);
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (response != null && response.Code == 200)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
                     Mvx.IoCProvider.Resolve<IMixPanelAnalytics>().TrackEvent(MixPanelEvent.ResendCodeEvent);
                     VerificationCode = string.Empty;

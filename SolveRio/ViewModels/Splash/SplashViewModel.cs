@@ -7,6 +7,7 @@ using SolveRio.Helper.HelperInterface;
 using SolveRio.Models.ApiResponse.Base;
 using SolveRio.Models.PinData;
 using SolveRio.Services.PreLogin;
+using SolveRio.Utility;
 using SolveRio.ViewModels.Passcode;
 using SolveRio.ViewModels.Tutorial;
 
@@ -32,19 +33,19 @@ namespace SolveRio.ViewModels.Splash
 
                     if (response != null)
                     {
-                        if (response.Code == 444)
+                        if (response.Code == AppConstants.VerifyEmailCode)
                         {
                             await NavigationService.Navigate<TutorialViewModel>();
                         }
-                        else if (response.Code == 447)
+                        else if (response.Code == AppConstants.SetPassCode)
                         {
                             await NavigationService.Navigate<CreatePinViewModel>();
                         }
-                        else if (response.Code == 400)
+                        else if (response.Code == AppConstants.AcceessFailed)
                         {
                             await NavigationService.Navigate<TutorialViewModel>();
                         }
-                        else if (response.Code != 401)
+                        else if (response.Code != AppConstants.UnAuthorisedCode)
                         {
                             // Any other code goes to PIN entry only when a saved PIN matches the
                             // current user's Id; a null list or no match means creating one.
