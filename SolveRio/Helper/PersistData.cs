@@ -77,11 +77,11 @@ namespace SolveRio.Helper
             return Xamarin.Essentials.Preferences.Get(AppConstants.SecureStorageKeys.IsPInSet, false);
         }
 
-        public void SetIsPinSet(bool islogin)
+        public void SetIsPinSet(bool isPinSet)
         {
             try
             {
-                Preferences.Set(AppConstants.SecureStorageKeys.IsPInSet, islogin);
+                Preferences.Set(AppConstants.SecureStorageKeys.IsPInSet, isPinSet);
             }
             catch (Exception ex)
             { 

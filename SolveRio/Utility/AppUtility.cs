@@ -49,7 +49,7 @@ namespace SolveRio.Utility
         /// <returns>returns device Id</returns>
         public static string GetDeviceId()
         {
-            var did = "";
+            var deviceId = "";
 
             // On iOS a generated id is saved on first use and then read back. The same id is then
             // sent on every later call. A null or empty stored value makes a new id be generated
@@ -58,16 +58,16 @@ namespace SolveRio.Utility
             {
                 if (string.IsNullOrEmpty(Mvx.IoCProvider.Resolve<IPersistData>().GetDeviceId()))
                 {
-                    did = CrossDeviceInfo.Current.GenerateAppId(false, null, null);
-                    Mvx.IoCProvider.Resolve<IPersistData>().SetDeviceId(did);
+                    deviceId = CrossDeviceInfo.Current.GenerateAppId(false, null, null);
+                    Mvx.IoCProvider.Resolve<IPersistData>().SetDeviceId(deviceId);
                 }
                 else
-                    did = Mvx.IoCProvider.Resolve<IPersistData>().GetDeviceId();
+                    deviceId = Mvx.IoCProvider.Resolve<IPersistData>().GetDeviceId();
             }
             else
-                did = CrossDeviceInfo.Current.Id;
+                deviceId = CrossDeviceInfo.Current.Id;
 
-            return did;
+            return deviceId;
         }
 
         /// <summary>

@@ -24,18 +24,18 @@ namespace SolveRio.Helper.HelperInterface
         /// Returns the token already prefixed with "Bearer ". SetAccessToken takes the bare token.
         /// </summary>
         string GetAccessToken();
-        void SetAccessToken(string deviceId);
+        void SetAccessToken(string accessToken);
         string GetRefreshToken();
         void SetRefreshToken(string token);
 
         string GetUserData();
-        void SetUserData(string deviceId);
+        void SetUserData(string userData);
 
         bool GetIsPinSet();
         void SetIsPinSet(bool ispinSet);
 
         int GetPinAttempt();
-        void SetPinAttempt(int ispinSet);
+        void SetPinAttempt(int pinAttempt);
 
         /// <summary>
         /// DateTime.MinValue means no attempt has been recorded.
@@ -67,7 +67,7 @@ namespace SolveRio.Helper.HelperInterface
 		void SetIsFirstTopUp(bool firstTopUp);
 
 		string GetRateUsData();
-		void SetRateUsData(string deviceId);
+		void SetRateUsData(string rateUsData);
 
 
 	}

@@ -27,8 +27,7 @@ namespace SolveRio.Services.Analytics
 					name = evenName,
                     code = paymentcode
 				});
-                var res = await BaseWebService.ExecutePost<BaseResponse>(request,true);
-				return res;
+                return await BaseWebService.ExecutePost<BaseResponse>(request,true);
 			}
 			catch (Exception ex)
 			{
@@ -45,8 +44,7 @@ namespace SolveRio.Services.Analytics
 			try
 			{
 				var request = new RestRequest(AppConstants.RestApi.GetEventList);
-				var res = await BaseWebService.ExecuteGet<EventListResponse>(request,true);
-				return res;
+				return await BaseWebService.ExecuteGet<EventListResponse>(request,true);
 			}
 			catch (Exception ex)
 			{

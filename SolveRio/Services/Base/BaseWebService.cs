@@ -43,12 +43,12 @@ namespace SolveRio.Services.Base
 
                         // The body is parsed as it came, here and for T below, as on the POST, PUT
                         // and DELETE paths.
-                        var objResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<SolveRio.Models.ApiResponse.Base.BaseResponse>(response.Content, settings);
+                        var baseResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<SolveRio.Models.ApiResponse.Base.BaseResponse>(response.Content, settings);
                         // The backend can report an expired session inside an HTTP 200 body
                         // through Code, so this check runs on the parsed body, not on the status
                         // line. An empty body parses to null, and reading Code then throws; the
                         // catch below turns that into an alert and a default return.
-                        if (objResponse.Code == SolveRio.Utility.AppConstants.UnAuthorisedCode)
+                        if (baseResponse.Code == SolveRio.Utility.AppConstants.UnAuthorisedCode)
                         {
                             // A null result and a result without an access token are handled the
                             // same way. Both fall through to the session-expired alert below.
@@ -86,13 +86,13 @@ namespace SolveRio.Services.Base
                                 });
                             }
                         }
-                        else if (objResponse.Code == 404)
+                        else if (baseResponse.Code == 404)
                         {
                             // A body Code of 404 shows the server's message. Once dismissed, it
                             // publishes LoginMessage the same way an expired session does.
                             Acr.UserDialogs.UserDialogs.Instance.Alert(new Acr.UserDialogs.AlertConfig
                             {
-                                Message = objResponse.Message,
+                                Message = baseResponse.Message,
                                 OkText = SolveRio.Properties.AppResources.Lbl_OK,
                                 OnAction = () =>
                                 {
@@ -235,8 +235,8 @@ namespace SolveRio.Services.Base
             return null;
         }
         /// <summary>
-        /// This follows the same flow as ExecuteGet, but T must be a class, the body is parsed
-        /// without removing backslashes, and the login flag is cleared before the alert.
+        /// This follows the same flow as ExecuteGet, but T must be a class and the login flag is
+        /// cleared before the alert.
         /// </summary>
         public static async System.Threading.Tasks.Task<T> ExecutePost<T>(RestSharp.Portable.RestRequest request, bool isTokenToBeSent) where T : class, new()
         {
@@ -598,7 +598,7 @@ namespace SolveRio.Services.Base
 
         /// <summary>
         /// Each call builds a new client with the native handler and the device type and device id
-        /// headers. DocumentPost adds the Authorization and Accept headers itself.
+        /// headers. DocumentPut adds the Authorization and Accept headers itself.
         /// </summary>
         public static System.Net.Http.HttpClient GetHttpClient()
         {
@@ -621,8 +621,6 @@ namespace SolveRio.Services.Base
         private static void PrintResponce(string content)
         {
             var iLogger = MvvmCross.Mvx.IoCProvider.Resolve<SolveRio.Helper.HelperInterface.IAppLogger>();
-            var sb = new System.Text.StringBuilder();
-            sb.Clear();
 
             iLogger.DebugLog(nameof(BaseWebService), string.Format("\n\n Request: {0} \n {1}", content, ""));
 
@@ -648,7 +646,7 @@ namespace SolveRio.Services.Base
         /// Unlike the Execute methods, this sends the form with PUT through a new HttpClient from
         /// GetHttpClient. It adds no X-App-Ver header and does no token renewal.
         /// </summary>
-        public static async System.Threading.Tasks.Task<T> DocumentPost<T>(System.Net.Http.MultipartFormDataContent multipartFormDataContent, string url) where T : class, new()
+        public static async System.Threading.Tasks.Task<T> DocumentPut<T>(System.Net.Http.MultipartFormDataContent multipartFormDataContent, string url) where T : class, new()
 
         {
             if (SolveRio.Utility.AppUtility.IsConnectedToInternet())

@@ -57,7 +57,7 @@ namespace SolveRio.Services.Common
                 // example, "id" with the default ".png" gives "id.png".
                 form.Add(new StreamContent(new MemoryStream(ImageByte)), Doctype,Doctype+ext);
 
-                return await BaseWebService.DocumentPost<BaseResponse>(form, ApiURL);
+                return await BaseWebService.DocumentPut<BaseResponse>(form, ApiURL);
             }
             catch (System.Exception ex)
             {

@@ -8,10 +8,10 @@ namespace SolveRio.Services.Facebook
     {
         public async Task<string> GetEmailAsync(string accessToken)
         {
-            using var request = new HttpClient();
+            using var client = new HttpClient();
             // GetStringAsync throws on a non-success status; unlike the backend services, this
             // method does not catch it.
-            var response = await request.GetStringAsync("https://graph.facebook.com/me?fields=email&access_token=" + accessToken);
+            var response = await client.GetStringAsync("https://graph.facebook.com/me?fields=email&access_token=" + accessToken);
             var email = JsonConvert.DeserializeObject<FacebookEmail>(response);
             return email.Email;
         }

@@ -11,7 +11,7 @@ namespace SolveRio.Services.Google
         {
             // The header is built as tokenType then accessToken, so "Bearer" and "abc" give
             // "Authorization: Bearer abc".
-            using var request = new HttpClient
+            using var client = new HttpClient
             {
                 DefaultRequestHeaders =
                 {
@@ -20,7 +20,7 @@ namespace SolveRio.Services.Google
             };
             // GetStringAsync throws on a non-success status, and nothing here catches it, so the
             // caller must.
-            var response = await request.GetStringAsync("https://www.googleapis.com/userinfo/email?alt=json");
+            var response = await client.GetStringAsync("https://www.googleapis.com/userinfo/email?alt=json");
             var email = JsonConvert.DeserializeObject<GoogleEmail>(response);
             return email.Data.Email;
         }

@@ -193,8 +193,8 @@ namespace SolveRio.Services.Registration
                 byte[] encryptedBytes = Convert.FromBase64String(encryptedString);
 
                 //reassemble the message - we use the server's private keys
-                var dec = WinRTCrypto.CryptographicEngine.Decrypt(serverPrivateKeys, encryptedBytes);
-                decrypted = Encoding.UTF8.GetString(dec, 0, dec.Length);
+                var decryptedBytes = WinRTCrypto.CryptographicEngine.Decrypt(serverPrivateKeys, encryptedBytes);
+                decrypted = Encoding.UTF8.GetString(decryptedBytes, 0, decryptedBytes.Length);
             }
             catch (Exception)
             {
@@ -234,8 +234,7 @@ namespace SolveRio.Services.Registration
             ICryptographicKey macKey = macAlgorithmProvider.CreateKey(keyMaterial);
 
             byte[] resultBytes = WinRTCrypto.CryptographicEngine.Sign(macKey, WinRTCrypto.CryptographicBuffer.ConvertStringToBinary(input, Encoding.UTF8));
-            string st = WinRTCrypto.CryptographicBuffer.EncodeToBase64String(resultBytes);
-            return st;
+            return WinRTCrypto.CryptographicBuffer.EncodeToBase64String(resultBytes);
         }
 
         public static async Task<BaseResponse> ProcessToSetPasscode(string Passcode)

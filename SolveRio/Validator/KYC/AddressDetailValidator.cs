@@ -6,7 +6,7 @@ namespace SolveRio.Validator.KYC
 {
     public class AddressDetailValidator : BaseValidator<AddressDetailViewModel>
     {
-        public AddressDetailValidator(AddressDetailViewModel personalDetailViewModel)
+        public AddressDetailValidator(AddressDetailViewModel addressDetailViewModel)
         {
             RuleFor(v => v.StreetNumberFlat).NotNull().WithMessage("Please Enter Street, Number, Flat");
             RuleFor(v => v.StreetNumberFlat).NotEmpty().WithMessage("Please Enter Street, Number, Flat");
@@ -25,14 +25,14 @@ namespace SolveRio.Validator.KYC
 
             // The placeholder check is set up once, from the values at construction, and only when
             // a country was already chosen then.
-            if (personalDetailViewModel.SelectedCountry != null)
+            if (addressDetailViewModel.SelectedCountry != null)
             {
                 try
                 {
                     // Rejects the placeholder entry by comparing the English name with
                     // SelectCountry as read at construction; a later change to SelectCountry is
                     // not seen.
-                    RuleFor(v => v.SelectedCountry.EnName).NotEqual(personalDetailViewModel.SelectCountry).WithMessage("Please Select Your Country");
+                    RuleFor(v => v.SelectedCountry.EnName).NotEqual(addressDetailViewModel.SelectCountry).WithMessage("Please Select Your Country");
                 }
                 catch (Exception)
                 {

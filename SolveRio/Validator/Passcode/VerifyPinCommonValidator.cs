@@ -8,7 +8,7 @@ namespace SolveRio.Validator.Passcode
     /// </summary>
     public class VerifyPinCommonValidator : BaseValidator<VerifyPinCommonViewModel>
     {
-        public VerifyPinCommonValidator(VerifyPinCommonViewModel createPinViewModel)
+        public VerifyPinCommonValidator(VerifyPinCommonViewModel verifyPinCommonViewModel)
         {
             // Each digit needs both a NotNull and a NotEmpty rule with the same message.
             RuleFor(v => v.OTP1).NotNull().WithMessage("Please Enter Your First Pin");

@@ -9,7 +9,7 @@ namespace SolveRio.Validator.Passcode
     /// </summary>
     public class VerifyPinValidator : BaseValidator<VerifyPinViewModel>
     {
-        public VerifyPinValidator(VerifyPinViewModel createPinViewModel)
+        public VerifyPinValidator(VerifyPinViewModel verifyPinViewModel)
         {
             // NotNull and NotEmpty share one message, so a null digit can yield the same text
             // twice in the error list.

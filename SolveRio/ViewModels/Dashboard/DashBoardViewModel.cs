@@ -1368,11 +1368,10 @@ namespace SolveRio.ViewModels.Dashboard
                         {
                             EnablingPayoutWithTimeButton = true;
                             EnablingPayoutButton = false;
-                            Timer t = new Timer();
-                            t.Interval = 1000;
-                            t.Elapsed += T_Elapsed;
-                            t.Start();
-                            payoutTimer = t;
+                            payoutTimer = new Timer();
+                            payoutTimer.Interval = 1000;
+                            payoutTimer.Elapsed += PayoutTimer_Elapsed;
+                            payoutTimer.Start();
                             // Each refresh reseeds the countdown from the server time, so drift
                             // from the one-second ticks never lasts past the next refresh.
                             previousDuration = duration;
@@ -1455,7 +1454,7 @@ namespace SolveRio.ViewModels.Dashboard
         /// same value is then stored. A countdown seeded at 01:29:45 therefore shows 01:29:44 on
         /// its first tick.
         /// </summary>
-        private void T_Elapsed(object sender, ElapsedEventArgs e)
+        private void PayoutTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             if (IsiOS)
             {

@@ -336,7 +336,7 @@ namespace SolveRio.ViewModels.Payout
                 Mvx.IoCProvider.Resolve<Helper.HelperInterface.IAppLogger>().DebugLog("PayoutSkrillViewModel", ex);
             }
         }
-        void T_Elapsed(object sender, ElapsedEventArgs e)
+        void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
             UpdateLockedPayoutTransactions = LockedPayoutTransactions;
         }

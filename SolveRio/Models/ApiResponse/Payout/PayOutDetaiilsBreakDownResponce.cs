@@ -111,10 +111,9 @@ namespace SolveRio.Models.ApiResponse.Payout
             durationTimeStamp.ToString("hh\\:mm\\:ss", AppConstants.EngCulture());
             // One countdown an item: setting the timer again replaces the running one.
             _timer?.Dispose();
-            Timer t = new Timer { Interval = 1000 };
-            t.Elapsed += T_Elapsed;
-            t.Start();
-            _timer = t;
+            _timer = new Timer { Interval = 1000 };
+            _timer.Elapsed += Timer_Elapsed;
+            _timer.Start();
             // The hours count the days too, so 1.02:00:00 shows 26:00:00.
             DisplayTimeValue = AppUtility.ShowTime(durationTimeStamp);
             previousDuration = durationTimeStamp;
@@ -124,7 +123,7 @@ namespace SolveRio.Models.ApiResponse.Payout
         /// System.Timers raises Elapsed on a thread-pool thread, so ReloadTable and any bound views
         /// are reached off the UI thread.
         /// </summary>
-        private void T_Elapsed(object sender, ElapsedEventArgs e)
+        private void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
             // The countdown ends at zero, and its timer with it.
             if (previousDuration <= TimeSpan.Zero)
