@@ -93,10 +93,10 @@ namespace SolveRio.ViewModels
                 }
                     // The PIN list is loaded whether or not anyone is logged in; a missing or
                     // empty store gives an empty collection.
-                    string usersPinList = Mvx.IoCProvider.Resolve<IPersistData>().GetPinData();
-                    if (!string.IsNullOrEmpty(usersPinList))
+                    string pinData = Mvx.IoCProvider.Resolve<IPersistData>().GetPinData();
+                    if (!string.IsNullOrEmpty(pinData))
                     {
-                        UsersPinList =  JsonConvert.DeserializeObject<ObservableCollection<UserPinData>>(usersPinList);
+                        UsersPinList =  JsonConvert.DeserializeObject<ObservableCollection<UserPinData>>(pinData);
 
                     }
                   else
@@ -618,9 +618,9 @@ namespace SolveRio.ViewModels
                 var rateUsData = Mvx.IoCProvider.Resolve<IPersistData>().GetRateUsData();
                 if (!string.IsNullOrEmpty(rateUsData))
                 {
-                    RateUsData response = JsonConvert.DeserializeObject<RateUsData>(rateUsData);
-                    if (response != null && !response.IsRateUsDone && response.IsNotifyLater
-                        && (DateTime.Now - response.SavedTime).TotalDays > AppConstants.RateLaterInterval)
+                    RateUsData savedRateUsData = JsonConvert.DeserializeObject<RateUsData>(rateUsData);
+                    if (savedRateUsData != null && !savedRateUsData.IsRateUsDone && savedRateUsData.IsNotifyLater
+                        && (DateTime.Now - savedRateUsData.SavedTime).TotalDays > AppConstants.RateLaterInterval)
                     {
                         // The shared AppConstants flag is set only on these timed re-shows, not on
                         // the first-ever show.
@@ -631,7 +631,7 @@ namespace SolveRio.ViewModels
                     {
                         // A null record reaches this line and throws into the catch, which hides
                         // the pop-up.
-                        TimeSpan timeSpan = DateTime.Now - response.SavedTime;
+                        TimeSpan timeSpan = DateTime.Now - savedRateUsData.SavedTime;
                         if (timeSpan.TotalDays > AppConstants.NoThanksInterval)
                         {
                             AppConstants.ShowRatingPopUp = true;

@@ -258,7 +258,7 @@ namespace SolveRio.ViewModels.Dashboard
                 }
                 else if (response == null)
                 {
-                    // The failed call has had its own alert; the radios go back to the saved code.
+                    // A null response means the call failed; the radios go back to the saved code.
                     ViewAppeared();
                 }
                 else if (response.Code == AppConstants.PageRefreshCode)

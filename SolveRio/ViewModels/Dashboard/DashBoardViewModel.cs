@@ -911,7 +911,7 @@ namespace SolveRio.ViewModels.Dashboard
         public DashBoardViewModel()
         {
             ForiOSPic = true;
-            ShowTimer();
+            StartPolling();
             IsTouchIDEnabled = Mvx.IoCProvider.Resolve<IPersistData>().GetTouchIDLogin();
             Mvx.IoCProvider.Resolve<IMixPanelAnalytics>().TrackEvent(MixPanelEvent.VisitedDashBoardEvent);
             PinCorrectEvent += RediectForPinCorrectEvent;
@@ -926,7 +926,7 @@ namespace SolveRio.ViewModels.Dashboard
             base.ViewAppearing();
             InDashBoard = true;
             // A loop that ended while the dashboard was away starts again.
-            ShowTimer();
+            StartPolling();
             GetDashboardData(true);
             IsTouchIDEnabled = Mvx.IoCProvider.Resolve<IPersistData>().GetTouchIDLogin();
             ShowTouchIDPop = false;
@@ -957,7 +957,7 @@ namespace SolveRio.ViewModels.Dashboard
         /// This starts the 30-second polling loop unless it still runs. It is fire-and-forget,
         /// because the constructor cannot await it.
         /// </summary>
-        private async void ShowTimer()
+        private async void StartPolling()
         {
             if (_isPolling)
             {
@@ -1234,7 +1234,7 @@ namespace SolveRio.ViewModels.Dashboard
                             // The type is matched by lower-case substring. "payin" is tested
                             // before "payout", and anything else is treated as a bonus. The same
                             // rule picks the icon below.
-                            if (historyData.Type.ToString().ToLower().Contains("payin"))
+                            if (historyData.Type.ToLower().Contains("payin"))
                             {
                                 if (IsiOS)
                                 {
@@ -1248,7 +1248,7 @@ namespace SolveRio.ViewModels.Dashboard
                                 }
                                 historyData.DisplayType = "Pay in";
                             }
-                            else if (historyData.Type.ToString().ToLower().Contains("payout"))
+                            else if (historyData.Type.ToLower().Contains("payout"))
                             {
                                 historyData.DisplayType = "Payout";
                                 if (IsiOS)
@@ -1267,13 +1267,13 @@ namespace SolveRio.ViewModels.Dashboard
 
                             if (!IsiOS)
                             {
-                                if (historyData.Type.ToString().ToLower().Contains("payin"))
+                                if (historyData.Type.ToLower().Contains("payin"))
                                 {
                                     // Android images are referenced with the "res:" prefix. iOS
                                     // uses bare asset names.
                                     historyData.ImageType = "res:trans_pay_in";
                                 }
-                                else if (historyData.Type.ToString().ToLower().Contains("payout"))
+                                else if (historyData.Type.ToLower().Contains("payout"))
                                 {
                                     historyData.ImageType = "res:trans_pay_out";
                                 }
@@ -1284,11 +1284,11 @@ namespace SolveRio.ViewModels.Dashboard
                             }
                             else
                             {
-                                if (historyData.Type.ToString().ToLower().Contains("payin"))
+                                if (historyData.Type.ToLower().Contains("payin"))
                                 {
                                     historyData.ImageType = "TransPayIn";
                                 }
-                                else if (historyData.Type.ToString().ToLower().Contains("payout"))
+                                else if (historyData.Type.ToLower().Contains("payout"))
                                 {
                                     historyData.ImageType = "TransPayout";
                                 }
@@ -1652,8 +1652,8 @@ namespace SolveRio.ViewModels.Dashboard
                     EventListResponse outEventListResponse = await EventService.ProcessToGetEventList();
                     if (outEventListResponse != null && outEventListResponse.Data != null && !outEventListResponse.Data.KycCompleted)
                     {
-                        BaseResponse out24HrResponse = await EventService.ProcessToSetEvent(FirebasePanelEvent.KYCCompleted, null);
-                        if (out24HrResponse != null && out24HrResponse.Success)
+                        BaseResponse outSetEventResponse = await EventService.ProcessToSetEvent(FirebasePanelEvent.KYCCompleted, null);
+                        if (outSetEventResponse != null && outSetEventResponse.Success)
                         {
                             Mvx.IoCProvider.Resolve<IFirebaseAnalytics>().PrintFirebaseAnalytics(FirebasePanelEvent.KYCCompleted, true);
                         }

@@ -148,14 +148,14 @@ namespace SolveRio.ViewModels.Dashboard
                     {
                         if (item.Item1.Equals(AppConstants.NavigationParamKeys.DashBoardData))
                         {
-                            var dResult = (DashboardData)item.Item2;
-                            CurrencySymbol = dResult.CurrencySymbol;
+                            var dashboardData = (DashboardData)item.Item2;
+                            CurrencySymbol = dashboardData.CurrencySymbol;
                             // Server values are parsed with the invariant culture, so "0.10" reads
                             // as a tenth whatever the device locale. A parse failure jumps to the
                             // catch, and properties set before it keep their new values.
-                            MinAmount = System.Convert.ToDouble(decimal.Parse(dResult.MinTweetAmount, CultureInfo.InvariantCulture));
-                            MaxAmount = System.Convert.ToDouble(decimal.Parse(dResult.MaxTweetAmount, CultureInfo.InvariantCulture));
-                            SetAmount = System.Convert.ToDouble(decimal.Parse(dResult.TweetAmount.ToString(), CultureInfo.InvariantCulture));
+                            MinAmount = System.Convert.ToDouble(decimal.Parse(dashboardData.MinTweetAmount, CultureInfo.InvariantCulture));
+                            MaxAmount = System.Convert.ToDouble(decimal.Parse(dashboardData.MaxTweetAmount, CultureInfo.InvariantCulture));
+                            SetAmount = System.Convert.ToDouble(decimal.Parse(dashboardData.TweetAmount.ToString(), CultureInfo.InvariantCulture));
                             // Raised after SetAmount, so the view sees min, max and current amount
                             // together.
                             ShowSliderValue?.Invoke();

@@ -419,106 +419,106 @@ namespace SolveRio.ViewModels.Dashboard
                 // Display fields are rewritten on the returned objects themselves, once per load.
                 var tempUserHistory = new ObservableCollection<UserTransaction>(response.Data);
 
-                foreach (var list in tempUserHistory)
+                foreach (var transaction in tempUserHistory)
                 {
                     // For example, TotalFees "0.05" becomes "Fees:0.05" followed by a space and
                     // the text GetCurrency returns. There is no space after the colon.
-                    var cur = " " + GetCurrency(list.CurrencyCode);
-                    list.Type = UppercaseFirst(list.Type);
-                    list.TotalFees = "Fees:" + list.TotalFees + cur;
-                    list.CryptoExchangeRate = "1 BTC = " + list.CryptoExchangeRate + cur;
-                    list.SelectedAmountValue = list.TotalAmount + cur;
-                    list.BTCAmount = string.Format(BTCFormat, list.CryptoValue);
+                    var currency = " " + GetCurrency(transaction.CurrencyCode);
+                    transaction.Type = UppercaseFirst(transaction.Type);
+                    transaction.TotalFees = "Fees:" + transaction.TotalFees + currency;
+                    transaction.CryptoExchangeRate = "1 BTC = " + transaction.CryptoExchangeRate + currency;
+                    transaction.SelectedAmountValue = transaction.TotalAmount + currency;
+                    transaction.BTCAmount = string.Format(BTCFormat, transaction.CryptoValue);
                     // Converted to device local time and shown as day.month.year with 24-hour
                     // time.
-                    list.DisplayTimestamp = list.CreatedAt.ToLocalTime().ToString("dd.MM.yyyy HH:mm");
+                    transaction.DisplayTimestamp = transaction.CreatedAt.ToLocalTime().ToString("dd.MM.yyyy HH:mm");
                     // Matching uses the lowercased type, so the capitalisation above does not
                     // affect it. "payin" is tested before "payout".
-                    if (list.Type.ToString().ToLower().Contains("payin"))
+                    if (transaction.Type.ToLower().Contains("payin"))
                     {
-                        list.DisplayType = "Pay in";
+                        transaction.DisplayType = "Pay in";
                         // iOS gets the full "1 SVD = x €" text, while other platforms get only " =
                         // x €".
                         if (IsiOS)
                         {
-                            list.SvdExchangeRate = "1 SVD = " + list.PayinTransaction.SvdExchangeRate + " €";
+                            transaction.SvdExchangeRate = "1 SVD = " + transaction.PayinTransaction.SvdExchangeRate + " €";
                         }
                         else
                         {
-                            list.SvdExchangeRate = " = " + list.PayinTransaction.SvdExchangeRate + " €";
+                            transaction.SvdExchangeRate = " = " + transaction.PayinTransaction.SvdExchangeRate + " €";
                         }
                         
                     }
-                    else if (list.Type.ToString().ToLower().Contains("payout"))
+                    else if (transaction.Type.ToLower().Contains("payout"))
                     {
-                        list.DisplayType = "Payout";
+                        transaction.DisplayType = "Payout";
                         if (IsiOS)
                         {
-                            list.SvdExchangeRate = "1 SVD = " + list.PayoutTransaction.SvdExchangeRate + " €";
+                            transaction.SvdExchangeRate = "1 SVD = " + transaction.PayoutTransaction.SvdExchangeRate + " €";
                         }
                         else
                         {
-                            list.SvdExchangeRate = " = " + list.PayoutTransaction.SvdExchangeRate + " €";
+                            transaction.SvdExchangeRate = " = " + transaction.PayoutTransaction.SvdExchangeRate + " €";
                         }
                             
                     }
                     else
                     {
-                        list.DisplayType = "Bonus";
+                        transaction.DisplayType = "Bonus";
                     }
 
                     // Order matters here. The payout method is read only after pay-in and bonus
                     // types are ruled out, and PayinTransaction is read only for pay-in types.
-                    if (list.Type.ToLower().Contains("payin"))
+                    if (transaction.Type.ToLower().Contains("payin"))
                     {
-                        list.DisplayPayoutMethod = "Credit Card";
+                        transaction.DisplayPayoutMethod = "Credit Card";
                     }
-                    else if (list.Type.ToLower().Contains("bonus"))
+                    else if (transaction.Type.ToLower().Contains("bonus"))
                     {
-                        list.DisplayPayoutMethod = "Not Applicable";
+                        transaction.DisplayPayoutMethod = "Not Applicable";
                     }
-                    else if (list.PayoutTransaction.Method.ToLower().Contains("skrill"))
+                    else if (transaction.PayoutTransaction.Method.ToLower().Contains("skrill"))
                     {
-                        list.DisplayPayoutMethod = "Skrill";
+                        transaction.DisplayPayoutMethod = "Skrill";
                     }
                     else
                     {
-                        list.DisplayPayoutMethod = "Bank transfer";
+                        transaction.DisplayPayoutMethod = "Bank transfer";
                     }
                     // Android image names carry the "res:" prefix, while iOS uses bare asset
                     // names.
                     if (!IsiOS)
                     {
-                        if (list.Type.ToString().ToLower().Contains("payin"))
+                        if (transaction.Type.ToLower().Contains("payin"))
                         {
-                            list.ImageType = "res:trans_pay_in";
+                            transaction.ImageType = "res:trans_pay_in";
                         }
-                        else if (list.Type.ToString().ToLower().Contains("payout"))
+                        else if (transaction.Type.ToLower().Contains("payout"))
                         {
-                            list.ImageType = "res:trans_pay_out";
+                            transaction.ImageType = "res:trans_pay_out";
                         }
                         else
                         {
-                            list.ImageType = "res:bonus";
+                            transaction.ImageType = "res:bonus";
                         }
                     }
                     else
                     {
-                        if (list.Type.ToString().ToLower().Contains("payin"))
+                        if (transaction.Type.ToLower().Contains("payin"))
                         {
-                            list.ImageType = "TransPayIn";
+                            transaction.ImageType = "TransPayIn";
                         }
-                        else if (list.Type.ToString().ToLower().Contains("payout"))
+                        else if (transaction.Type.ToLower().Contains("payout"))
                         {
-                            list.ImageType = "TransPayout";
+                            transaction.ImageType = "TransPayout";
                         }
                         else
                         {
-                            list.ImageType = "bonus";
+                            transaction.ImageType = "bonus";
                         }
                     }
                     // Every row shares the same SVD command.
-                    list.ShowSVDCommand = SVDCommand;
+                    transaction.ShowSVDCommand = SVDCommand;
                 }
                 // Assigned as a new collection after formatting, so the bound list updates once.
                 UserHistory = tempUserHistory;

@@ -223,8 +223,7 @@ namespace SolveRio.ViewModels.Dashboard
             else if (NumberOfAttempt > 4)
             {
                 var date = Mvx.IoCProvider.Resolve<IPersistData>().GetLastPinAttempt();
-                DateTime dt = DateTime.Now;
-                var diff = dt.Subtract(date);
+                var diff = DateTime.Now.Subtract(date);
                 if (diff.TotalMinutes < 5)
                 {
                     var config = new ConfirmConfig()
@@ -378,8 +377,7 @@ namespace SolveRio.ViewModels.Dashboard
 
                 // The validator is given this view model, and it runs before the loader is shown
                 // or any request is sent.
-                var validator = new VerifyPinCommonValidator(this);
-                ValidationResult result = validator.Validate(this);
+                ValidationResult result = new VerifyPinCommonValidator(this).Validate(this);
                 if (result.IsValid)
                 {
                     Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
@@ -483,9 +481,8 @@ namespace SolveRio.ViewModels.Dashboard
                 }
                 else
                 {
-                    var errorList = result.Errors;
                     // Only the first validation error is shown to the user.
-                    UserDialogs.Instance.Alert(errorList[0].ErrorMessage);
+                    UserDialogs.Instance.Alert(result.Errors[0].ErrorMessage);
                     OTP4 = null;
                     OTP3 = null;
                     OTP2 = null;

@@ -32,7 +32,8 @@ namespace SolveRio.ViewModels.KYC
             try
             {
                 Mvx.IoCProvider.Resolve<IFirebaseAnalytics>().PrintFirebaseAnalytics(FirebasePanelEvent.KYCStarted, true);
-                // IsFromDashBoard=false replaces any older list, so the details are editable.
+                // IsFromDashBoard=false replaces any older list, so saving goes on to the address
+                // step.
                 Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
                 {
                     new Tuple<string, object>(AppConstants.NavigationParamKeys.IsFromDashBoard, false)

@@ -177,7 +177,8 @@ namespace SolveRio.ViewModels.KYC
                     return;
                 }
 
-                // A typed "dd/MM/yyyy" wins over FullDOB, which only the date picker sets.
+                // A typed "dd/MM/yyyy" wins over FullDOB, which the date picker or the saved
+                // profile sets.
                 var dob = DateTime.TryParseExact(Dob, "dd/MM/yyyy", EngCulture, DateTimeStyles.None, out var typed) ? typed : FullDOB;
                 Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
                 ButtonEnabled = false;

@@ -212,13 +212,13 @@ namespace SolveRio.ViewModels.KYC
                 ListOfAddressProof = new ObservableCollection<AddressProof>(CurrentUser.AddressProofs);
                 // The placeholder sits at index 0 so the picker opens on it rather than on a real
                 // document type.
-                AddressProof def = new AddressProof() { Key = "Select Type", Value = "SELECT TYPE" };
+                AddressProof placeholder = new AddressProof() { Key = "Select Type", Value = "SELECT TYPE" };
                 if (ListOfAddressProof == null)
                 {
-                    ListOfAddressProof = new ObservableCollection<AddressProof> { def };
+                    ListOfAddressProof = new ObservableCollection<AddressProof> { placeholder };
                 }
                 else
-                    ListOfAddressProof.Insert(0, def);
+                    ListOfAddressProof.Insert(0, placeholder);
                 SelectedAddressType = ListOfAddressProof[0];
             }
             // LoadAddProofData is async void, so the constructor returns before the stored
@@ -368,8 +368,7 @@ namespace SolveRio.ViewModels.KYC
                         {
                             using (var response = await client.GetAsync(imageData.Data.Url))
                             {
-                                byte[] imageBytes = await response.Content.ReadAsByteArrayAsync();
-                                OldAddProofBytes = imageBytes;
+                                OldAddProofBytes = await response.Content.ReadAsByteArrayAsync();
                                 // Here IsForFirstTime is still true and the placeholder is still
                                 // selected, so the setter's first-time branch disables both
                                 // buttons and clears IsForFirstTime.
@@ -417,21 +416,21 @@ namespace SolveRio.ViewModels.KYC
             try
             {
                 Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
-                var base64Bytes = await CommonService.ProcessToUploadImageData(AddProofBytes, AppConstants.DocumentType.Address, SelectedAddressType, Extension);
+                var response = await CommonService.ProcessToUploadImageData(AddProofBytes, AppConstants.DocumentType.Address, SelectedAddressType, Extension);
                 // The indicator is stopped before either alert so it does not cover the dialog.
                 // The catch stops it as well.
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 // Only code 200 counts as success. It disables upload and enables continue, which
                 // is how a new image unlocks the selfie step.
-                if (base64Bytes != null && base64Bytes.Code == AppConstants.SuccessCode)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
-                    UserDialogs.Instance.Alert(base64Bytes.Message, "", OKLabel);
+                    UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                     UploadAddProofEnabled = false;
                     SaveContinueEnabled = true;
                 }
-                else if (base64Bytes != null)
+                else if (response != null)
                 {
-                    UserDialogs.Instance.Alert(base64Bytes.Message, "", OKLabel);
+                    UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                 }
             }
             catch (Exception ex)

@@ -394,10 +394,9 @@ namespace SolveRio.ViewModels.KYC
         {
             try
             {
-                var parameter = Mvx.IoCProvider.Resolve<INavigationParameter>();
                 // The whole parameter list is replaced, not appended to. This must happen before
                 // Navigate so the address-proof screen finds only the current KYCData.
-                parameter.Parameters = new System.Collections.Generic.List<Tuple<string, object>>
+                Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new System.Collections.Generic.List<Tuple<string, object>>
                 { new Tuple<string, object>(NavigationParamKeys.KYCData, KYCData) };
                 NavigationService.Navigate<UploadAddProofViewModel>();
             }
@@ -501,7 +500,7 @@ namespace SolveRio.ViewModels.KYC
                 else if (response != null)
                 {
                     // Any other code only shows the server's message. The buttons keep their
-                    // state, so the user can retry. A failed call has had its own alert.
+                    // state, so the user can retry.
                     UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                 }
             }

@@ -289,10 +289,9 @@ namespace SolveRio.ViewModels.KYC
         {
             try
             {
-                var parameter = Mvx.IoCProvider.Resolve<INavigationParameter>();
                 // Replaces the shared list before Navigate, so the address-proof screen reads this
                 // KYCData.
-                parameter.Parameters = new List<Tuple<string, object>>
+                Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
                 { new Tuple<string, object>(NavigationParamKeys.KYCData,KYCData) };
                 NavigationService.Navigate<UploadAddProofViewModel>();
             }
@@ -308,16 +307,16 @@ namespace SolveRio.ViewModels.KYC
         {
             try
             {
-                var data = await
+                var response = await
                 Services.Common.CommonService.ProcessToGetImage(DocumentType.Passport);
 
                 // An earlier passport upload, either image or PDF, is enough to allow continuing.
                 // Without one, Continue stays grey.
-                if (!string.IsNullOrEmpty(data?.Data?.Url?.ToString()))
+                if (!string.IsNullOrEmpty(response?.Data?.Url?.ToString()))
                 {
-                    if (!data.Data.ContentType.ToLower().Contains("pdf"))
+                    if (!response.Data.ContentType.ToLower().Contains("pdf"))
                     {
-                        PassportImage = data.Data.Url.ToString();
+                        PassportImage = response.Data.Url.ToString();
                         SaveContinueEnabled = true;
                         SetUserImages?.Invoke();
                     }
@@ -363,7 +362,7 @@ namespace SolveRio.ViewModels.KYC
                 else if (response != null)
                 {
                     // Other codes only show the server's message and leave the buttons as they
-                    // were. A failed call has had its own alert.
+                    // were.
                     UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                 }
             }

@@ -406,17 +406,17 @@ namespace SolveRio.ViewModels.KYC
             try
             {
                 IoCProvider.Resolve<IAppLoader>().ShowIndicator();
-                BaseResponse data = await CommonService.ProcessToUploadImageData(SelfieBytes, AppConstants.DocumentType.Selfie, null, Extension);
+                BaseResponse response = await CommonService.ProcessToUploadImageData(SelfieBytes, AppConstants.DocumentType.Selfie, null, Extension);
                 IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                if (data != null && data.Code == AppConstants.SuccessCode)
+                if (response != null && response.Code == AppConstants.SuccessCode)
                 {
-                    UserDialogs.Instance.Alert(data.Message, "", OKLabel);
+                    UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                     UploadSelfieEnabled = false;
                     SaveContinueEnabled = true;
                 }
-                else if (data != null)
+                else if (response != null)
                 {
-                    UserDialogs.Instance.Alert(data.Message, "", OKLabel);
+                    UserDialogs.Instance.Alert(response.Message, "", OKLabel);
                 }
             }
             catch (Exception ex)

@@ -177,11 +177,11 @@ namespace SolveRio.ViewModels.MangeAmount
         private void ProcessPaymentSuccessCommand()
         {
             // GetAwaiter alone does not wait, so the check runs unawaited. Its exceptions are
-            // caught inside ChecKYCEvent.
-            ChecKYCEvent().GetAwaiter();
+            // caught inside CheckFirstTopUpEvent.
+            CheckFirstTopUpEvent().GetAwaiter();
         }
 
-        private async Task ChecKYCEvent()
+        private async Task CheckFirstTopUpEvent()
         {
             try
             {

@@ -73,18 +73,18 @@ namespace SolveRio.ViewModels.Payout
                     amount = amount.Remove(value.Length - 1, 1);
                 }
                 // Only the first '.' is kept. i-- re-checks the character that shifted into place
-                // and c-- holds the count at one, so "1.2.3" becomes "1.23".
-                int c = 0;
+                // and dotCount-- holds the count at one, so "1.2.3" becomes "1.23".
+                int dotCount = 0;
                 for (int i = 0; i < amount.Length; i++)
                 {
                     if (amount[i] == '.')
                     {
-                        c++;
-                        if (c > 1)
+                        dotCount++;
+                        if (dotCount > 1)
                         {
                             amount = amount.Remove(i, 1);
                             i--;
-                            c--;
+                            dotCount--;
                         }
                     }
                 }
@@ -214,16 +214,15 @@ namespace SolveRio.ViewModels.Payout
         {
             try
             {
-                var keys = Mvx.IoCProvider.Resolve<Helper.HelperInterface.INavigationParameter>();
-                if (keys != null && keys.Parameters != null && keys.Parameters.Count > 0)
+                var navigationParameter = Mvx.IoCProvider.Resolve<Helper.HelperInterface.INavigationParameter>();
+                if (navigationParameter != null && navigationParameter.Parameters != null && navigationParameter.Parameters.Count > 0)
                 {
-                    foreach (var item in keys.Parameters)
+                    foreach (var item in navigationParameter.Parameters)
                     {
 
                         if (item.Item1.Equals(Utility.AppConstants.NavigationParamKeys.EnteredBankData))
                         {
-                            PayoutSummaryRequest enteredPaymentData = (PayoutSummaryRequest)item.Item2;
-                            PayoutRequest = enteredPaymentData;
+                            PayoutRequest = (PayoutSummaryRequest)item.Item2;
                         }
                     }
                 }
@@ -306,14 +305,14 @@ namespace SolveRio.ViewModels.Payout
                 if (response?.PayOutDetaiilsData != null)
                 {
                     LockedPayoutTransactions = response?.PayOutDetaiilsData?.LockedPayoutTransactions;
-                    foreach (var i in LockedPayoutTransactions)
+                    foreach (var transaction in LockedPayoutTransactions)
                     {
                         // The fiat value is rounded to two decimals here, and no space is added
                         // before the bracket. Example: FiatValue 12.3456, CurrencySign "€",
                         // CryptoValue 0.0002 gives "12.35 €(0.0002 BTC)". DisplayFiatValue below
                         // is not rounded.
-                        i.DisplayValue = Math.Round(i.FiatValue, 2) + " " + CurrencySign + string.Format(BTCFormat, i.CryptoValue);
-                        i.DisplayFiatValue = i.FiatValue + " " + CurrencySign;
+                        transaction.DisplayValue = Math.Round(transaction.FiatValue, 2) + " " + CurrencySign + string.Format(BTCFormat, transaction.CryptoValue);
+                        transaction.DisplayFiatValue = transaction.FiatValue + " " + CurrencySign;
                     }
                     // Both properties now refer to the same collection instance.
                     UpdateLockedPayoutTransactions = LockedPayoutTransactions;
@@ -379,8 +378,8 @@ namespace SolveRio.ViewModels.Payout
                     {
 
                         // Amount is sent in cents. Convert.ToInt64 rounds to the nearest whole
-                        // number, whereas a cast would truncate: 12.34 * 100 is
-                        // 1233.9999999999998, which becomes 1234 here but would become 1233 with a
+                        // number, whereas a cast would truncate: 0.29 * 100 is
+                        // 28.999999999999996, which becomes 29 here but would become 28 with a
                         // cast. IBAN and SWIFT code come unchanged from the bank screen.
                         PayoutSummaryRequest payoutSummaryRequest = new PayoutSummaryRequest
                         {

@@ -217,11 +217,11 @@ namespace SolveRio.ViewModels.Payout
             }
         }
 
-        void ProcessSelectedCountryCommand(Country obj)
+        void ProcessSelectedCountryCommand(Country country)
         {
             try
             {
-                SelectedCountry = obj;
+                SelectedCountry = country;
                 // Choosing a country decides whether IBAN input and Continue are enabled, so
                 // validation runs again here.
                 Validation();
@@ -346,8 +346,8 @@ namespace SolveRio.ViewModels.Payout
                     // alpha-2 code is prepended. For example, "DE" and "12345678" give
                     // "DE12345678". That full string is both sent for checking and passed on as
                     // PayeeIban.
-                    var IBANName = SelectedCountry.Alpha2_Code?.ToString() + IBANnumber;
-                    var response = await PayoutService.CheckIBAN(IBANName);
+                    var fullIban = SelectedCountry.Alpha2_Code?.ToString() + IBANnumber;
+                    var response = await PayoutService.CheckIBAN(fullIban);
 
                     // Only Code 200 counts as a found bank. Any other code takes the error branch.
                     if (response?.Code == AppConstants.SuccessCode)
@@ -357,7 +357,7 @@ namespace SolveRio.ViewModels.Payout
 
                         PayoutSummaryRequest paymentRequest = new PayoutSummaryRequest
                         {
-                            PayeeIban = IBANName,
+                            PayeeIban = fullIban,
                             BankSwiftCode = BankSwiftCode
                         };
                         // The whole parameter list is replaced. PayoutBankAmountViewModel.Init
@@ -373,8 +373,8 @@ namespace SolveRio.ViewModels.Payout
 
                         // The server's IBAN error is shown in red. Continue stays enabled, so the
                         // user can edit the IBAN and check again.
-                        // No answer, or one without an IBAN error, shows the server's message
-                        // (a failed call has had its own alert).
+                        // An answer without an IBAN error shows the server's message; no answer
+                        // clears it.
                         BankDetailMessage = response?.Errors?.Iban ?? response?.Message;
                         BankDetailMessageColor = "Red";
                         ContinueEnabled = true;

@@ -215,9 +215,7 @@ namespace SolveRio.ViewModels.Payout
                     {
                         if (item.Item1.Equals(AppConstants.NavigationParamKeys.EnteredPayout))
                         {
-                            var payourRequest = (PayoutSummaryRequest)item.Item2;
-
-                            PayoutRequest = payourRequest;
+                            PayoutRequest = (PayoutSummaryRequest)item.Item2;
 
                             // Case-insensitive substring match on Type. Anything not containing
                             // "skrill" takes the IBAN path. A null Type throws here, is logged,
@@ -262,7 +260,7 @@ namespace SolveRio.ViewModels.Payout
                     //Get Payout skrill summary
                     var payoutSummaryResponseSkrill = await PayoutService.ProcessToGetPayoutSummary(new PayoutSummarySkrillRequest
                     {
-                        Amount = Convert.ToInt64(PayoutRequest.Amount),
+                        Amount = PayoutRequest.Amount,
                         CurrencyCode = this.CurrentUser.CurrencyCode,
                         Type = PayoutRequest.Type,
                         BeneficiaryEmail = PayoutRequest.BeneficiaryEmail
@@ -340,7 +338,7 @@ namespace SolveRio.ViewModels.Payout
                     //Get Payout cj summary
                     var payoutSummaryResponseCJ = await PayoutService.ProcessToGetPayoutSummary(new PayoutSummaryCJRequest
                     {
-                        Amount = Convert.ToInt64(PayoutRequest.Amount),
+                        Amount = PayoutRequest.Amount,
                         CurrencyCode = this.CurrentUser.CurrencyCode,
                         Type = PayoutRequest.Type,
                         PayeeIban = PayoutRequest.PayeeIban,

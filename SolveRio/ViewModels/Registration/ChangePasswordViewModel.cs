@@ -17,7 +17,7 @@ namespace SolveRio.ViewModels.Registration
     /// </summary>
     public class ChangePasswordViewModel : BaseViewModel
     {
-        const string methodName = nameof(ChangePasswordViewModel);
+        const string className = nameof(ChangePasswordViewModel);
 
         /// <summary>
         /// Invoked by the two hidden-toggle commands; while unassigned, those commands do nothing.
@@ -97,19 +97,17 @@ namespace SolveRio.ViewModels.Registration
                 if (result.IsValid)
                 {
                     Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
-                    Models.ApiResponse.Registration.RegisterResponse response6 = null;
-
-                    response6 = await RegisterService.ProcessToChangePassword(OldPassword, NewPassword);
+                    var response = await RegisterService.ProcessToChangePassword(OldPassword, NewPassword);
                     // Hidden before any alert, whatever the response; if the call throws, the
                     // catch hides it instead.
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
 
                     // On success the page closes only when the user taps OK.
-                    if (response6 != null && response6.Code == AppConstants.SuccessCode)
+                    if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         UserDialogs.Instance.Alert(new AlertConfig()
                         {
-                            Message = response6.Message,
+                            Message = response.Message,
                             OkText = OKLabel,
                             OnAction = () =>
                             {
@@ -118,13 +116,13 @@ namespace SolveRio.ViewModels.Registration
                             }
                         });
                     }
-                    else if (response6 != null)
+                    else if (response != null)
                     {
                         // Any other code shows the server message; a null response shows no alert
                         // at all.
                         UserDialogs.Instance.Alert(new AlertConfig()
                         {
-                            Message = response6.Message,
+                            Message = response.Message,
                             OkText = OKLabel,
                             OnAction = () => { ButtonEnabled = true; }
                         });
@@ -132,20 +130,19 @@ namespace SolveRio.ViewModels.Registration
                 }
                 else
                 {
-                    // An invalid result always carries at least one error, so p[0] exists; only
-                    // the first message is shown.
-                    var p = result.Errors;
-                    UserDialogs.Instance.Alert(p[0].ErrorMessage, null, "Ok");
+                    // An invalid result always carries at least one error; only the first message
+                    // is shown.
+                    UserDialogs.Instance.Alert(result.Errors[0].ErrorMessage, null, "Ok");
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 }
             }
-            catch (Exception exceptionStack)
+            catch (Exception ex)
             {
                 // Any failure, including one in validation, restores the button, hides the
                 // indicator and logs under the class name.
                 ButtonEnabled = true;
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(methodName, exceptionStack);
+                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(className, ex);
             }
         }
 

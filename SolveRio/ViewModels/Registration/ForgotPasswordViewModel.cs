@@ -21,7 +21,7 @@ namespace SolveRio.ViewModels.Registration
     /// </summary>
     public class ForgotPasswordViewModel : BaseViewModel
     {
-        const string methodName = nameof(ForgotPasswordViewModel);
+        const string className = nameof(ForgotPasswordViewModel);
 
         private string _emailAddress;
         private ICommand _backCommand;
@@ -129,16 +129,15 @@ namespace SolveRio.ViewModels.Registration
                 }
                 else
                 {
-                    var p = result.Errors;
-                    UserDialogs.Instance.Alert(p[0].ErrorMessage, null, "Ok");
+                    UserDialogs.Instance.Alert(result.Errors[0].ErrorMessage, null, "Ok");
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 }
             }
-            catch (Exception exceptionStack)
+            catch (Exception ex)
             {
                 ButtonEnabled = true;
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
-                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(methodName, exceptionStack);
+                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(className, ex);
             }
         }
 

@@ -167,9 +167,7 @@ namespace SolveRio.ViewModels.Registration
                 {
                     ButtonEnabled = false;
 
-                    var userDetails = await LoginService.ProcessToLogin(EmailAddress, Password);
-
-                    var response = userDetails;
+                    var response = await LoginService.ProcessToLogin(EmailAddress, Password);
 
                     // The indicator is stopped before branching, so neither the next screen nor an
                     // error alert appears with the spinner still running. A null response shows
@@ -299,10 +297,9 @@ namespace SolveRio.ViewModels.Registration
                 }
                 else
                 {
-                    // When IsValid is false, FluentValidation returns at least one error, so
-                    // errors[0] exists. Only the first message is shown.
-                    var errors = results.Errors;
-                    UserDialogs.Instance.Alert(errors[0].ErrorMessage, null, "Ok");
+                    // When IsValid is false, FluentValidation returns at least one error. Only the
+                    // first message is shown.
+                    UserDialogs.Instance.Alert(results.Errors[0].ErrorMessage, null, "Ok");
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 }
 
@@ -447,23 +444,20 @@ namespace SolveRio.ViewModels.Registration
                 Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
                 ButtonEnabled = false;
 
-                var userDetails = await LoginService.ProcessToFacebookLogin(FBToken);
-
-                var response = userDetails;
+                var response = await LoginService.ProcessToFacebookLogin(FBToken);
 
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 if (response != null)
                 {
-                    // This local copy hides the EmailAddress property. Social sign-in has no typed
-                    // email, so the address comes from the server response. It is null if Data or
-                    // UserData is missing.
-                    string EmailAddress = response?.Data?.UserData?.Email;
+                    // Social sign-in has no typed email, so the address comes from the server
+                    // response. It is null if Data or UserData is missing.
+                    string userEmail = response?.Data?.UserData?.Email;
 
                     if (response != null && response.Code == AppConstants.SuccessCode)
                     {
                         // The email is saved before the HasTnc check, so it is stored on both
                         // branches.
-                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
+                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(userEmail);
                         // With HasTnc set, the user is signed in and sent to the PIN screens.
                         // Without it, no tokens are stored, and the response data goes to the
                         // register check screen.
@@ -499,10 +493,10 @@ namespace SolveRio.ViewModels.Registration
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetRefreshToken(response.Data.RefreshToken);
-                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
+                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(userEmail);
                         Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
                         {
-                            new Tuple<string, object>(AppConstants.NavigationParamKeys.email, EmailAddress)
+                            new Tuple<string, object>(AppConstants.NavigationParamKeys.email, userEmail)
                         };
                         NavigationService.Navigate<VerifyEmailViewModel>();
                     }
@@ -512,7 +506,7 @@ namespace SolveRio.ViewModels.Registration
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetRefreshToken(response.Data.RefreshToken);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
-                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
+                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(userEmail);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetUserData(JsonConvert.SerializeObject(response.Data.UserData));
 
                         NavigationService.Navigate(typeof(CreatePinViewModel));
@@ -578,18 +572,16 @@ namespace SolveRio.ViewModels.Registration
                 Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
                 ButtonEnabled = false;
 
-                var userDetails = await LoginService.ProcessToGoogleLogin(GoogleToken);
-
-                var response = userDetails;
+                var response = await LoginService.ProcessToGoogleLogin(GoogleToken);
 
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 if (response != null)
                 {
-                    string EmailAddress = response?.Data?.UserData?.Email;
+                    string userEmail = response?.Data?.UserData?.Email;
 
                     if (response != null && response.Code == AppConstants.SuccessCode)
                     {
-                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
+                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(userEmail);
                         if (response.Data.UserData.HasTnc)
                         {
                             Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
@@ -599,7 +591,7 @@ namespace SolveRio.ViewModels.Registration
 
                             // On a 200 response, Google matches a saved PIN entry by email,
                             // compared in lower case, not by user id.
-                            if (UsersPinList != null && UsersPinList.Any(a => a.UserEmail.ToLower() == EmailAddress.ToLower()))
+                            if (UsersPinList != null && UsersPinList.Any(a => a.UserEmail.ToLower() == userEmail.ToLower()))
                             {
                                 NavigationService.Navigate(typeof(VerifyPinViewModel));
                             }
@@ -622,10 +614,10 @@ namespace SolveRio.ViewModels.Registration
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetRefreshToken(response.Data.RefreshToken);
-                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
+                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(userEmail);
                         Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
                         {
-                            new Tuple<string, object>(AppConstants.NavigationParamKeys.email, EmailAddress)
+                            new Tuple<string, object>(AppConstants.NavigationParamKeys.email, userEmail)
                         };
                         NavigationService.Navigate<VerifyEmailViewModel>();
                     }
@@ -635,7 +627,7 @@ namespace SolveRio.ViewModels.Registration
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetRefreshToken(response.Data.RefreshToken);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
-                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
+                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(userEmail);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetUserData(JsonConvert.SerializeObject(response.Data.UserData));
 
                         if (UsersPinList != null && UsersPinList.Any(a => a.UserID == response.Data.UserData.Id))
@@ -705,18 +697,16 @@ namespace SolveRio.ViewModels.Registration
                 Mvx.IoCProvider.Resolve<IAppLoader>().ShowIndicator();
                 ButtonEnabled = false;
 
-                var userDetails = await LoginService.ProcessToAppleLogin(AppleToken);
-
-                var response = userDetails;
+                var response = await LoginService.ProcessToAppleLogin(AppleToken);
 
                 Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 if (response != null)
                 {
-                    string EmailAddress = response?.Data?.UserData?.Email;
+                    string userEmail = response?.Data?.UserData?.Email;
 
                     if (response != null && response.Code == AppConstants.SuccessCode)
                     {
-                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
+                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(userEmail);
                         if (response.Data.UserData.HasTnc)
                         {
                             Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
@@ -726,7 +716,7 @@ namespace SolveRio.ViewModels.Registration
 
                             // Apple also matches a saved PIN entry by email in lower case on a 200
                             // response.
-                            if (UsersPinList != null && UsersPinList.Any(a => a.UserEmail.ToLower() == EmailAddress.ToLower()))
+                            if (UsersPinList != null && UsersPinList.Any(a => a.UserEmail.ToLower() == userEmail.ToLower()))
                             {
                                 NavigationService.Navigate(typeof(VerifyPinViewModel));
                             }
@@ -749,10 +739,10 @@ namespace SolveRio.ViewModels.Registration
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetRefreshToken(response.Data.RefreshToken);
-                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
+                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(userEmail);
                         Mvx.IoCProvider.Resolve<INavigationParameter>().Parameters = new List<Tuple<string, object>>
                         {
-                            new Tuple<string, object>(AppConstants.NavigationParamKeys.email, EmailAddress)
+                            new Tuple<string, object>(AppConstants.NavigationParamKeys.email, userEmail)
                         };
                         NavigationService.Navigate<VerifyEmailViewModel>();
                     }
@@ -762,7 +752,7 @@ namespace SolveRio.ViewModels.Registration
                         Mvx.IoCProvider.Resolve<IPersistData>().SetAccessToken(response.Data.AccessToken);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetRefreshToken(response.Data.RefreshToken);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetIsUserLogin(true);
-                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(EmailAddress);
+                        Mvx.IoCProvider.Resolve<IPersistData>().SetUserEmail(userEmail);
                         Mvx.IoCProvider.Resolve<IPersistData>().SetUserData(JsonConvert.SerializeObject(response.Data.UserData));
 
                         if (UsersPinList != null && UsersPinList.Any(a => a.UserID == response.Data.UserData.Id))

@@ -214,8 +214,7 @@ namespace SolveRio.ViewModels.Registration
         {
             try
             {
-                ResetPasswordValidator validateModel = new ResetPasswordValidator(this);
-                ValidationResult results = validateModel.Validate(this);
+                ValidationResult results = new ResetPasswordValidator(this).Validate(this);
 
                 if (results.IsValid)
                 {
@@ -254,10 +253,9 @@ namespace SolveRio.ViewModels.Registration
                 }
                 else
                 {
-                    var errors = results.Errors;
                     // FluentValidation reports IsValid as false only when Errors has at least one
-                    // entry, so errors[0] exists. Only that first error is shown.
-                    UserDialogs.Instance.Alert(errors[0].ErrorMessage, null, "Ok");
+                    // entry. Only that first error is shown.
+                    UserDialogs.Instance.Alert(results.Errors[0].ErrorMessage, null, "Ok");
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 }
             }

@@ -57,15 +57,15 @@ namespace SolveRio.ViewModels.Registration
                         // Only the SVDBalance key is read. Any other keys are ignored.
                         if (item.Item1.Equals(AppConstants.NavigationParamKeys.SVDBalance))
                         {
-                            string speedTxt = (string)item.Item2;
-                            if (!string.IsNullOrEmpty(speedTxt))
+                            string balanceText = (string)item.Item2;
+                            if (!string.IsNullOrEmpty(balanceText))
                             {
                                 // Parsed with the current culture and shown with group separators
                                 // and two decimals. For example, "1234.5" becomes "1,234.50" in a
                                 // culture that groups with commas. Input that does not parse
                                 // throws, is logged, and leaves SVDBalance unset.
-                                var decimalBalance = Convert.ToDecimal(speedTxt).ToString("#,##0.00");
-                                SVDBalance = string.Format(SVDBalanceFormat, decimalBalance);
+                                var formattedBalance = Convert.ToDecimal(balanceText).ToString("#,##0.00");
+                                SVDBalance = string.Format(SVDBalanceFormat, formattedBalance);
                             }
                             else
                             {

@@ -183,8 +183,7 @@ namespace SolveRio.ViewModels.Registration
         {
             try
             {
-                VerifyEmailValidator validateModel = new VerifyEmailValidator(this);
-                ValidationResult results = validateModel.Validate(this);
+                ValidationResult results = new VerifyEmailValidator(this).Validate(this);
 
                 if (results.IsValid)
                 {
@@ -208,7 +207,7 @@ namespace SolveRio.ViewModels.Registration
                     }
                     else if (response != null)
                     {
-                        // A failed call has had its own alert; the button comes back below.
+                        // The server's message is shown; the button comes back below.
                         UserDialogs.Instance.Alert(new AlertConfig()
                         {
                             Message = response.Message,
@@ -225,9 +224,8 @@ namespace SolveRio.ViewModels.Registration
                 }
                 else
                 {
-                    var errors = results.Errors;
                     // Only the first validation error is shown.
-                    UserDialogs.Instance.Alert(errors[0].ErrorMessage, null, "Ok");
+                    UserDialogs.Instance.Alert(results.Errors[0].ErrorMessage, null, "Ok");
                     Mvx.IoCProvider.Resolve<IAppLoader>().StopIndicator();
                 }
             }

@@ -54,7 +54,7 @@ namespace SolveRio.ViewModels.Tutorial
 
         public ICommand TryNowCommand => _tryNowCommand = _tryNowCommand ?? new MvxCommand(ProcessTryNowCommand);
 
-        const string methodName = "TutorialViewModel";
+        const string className = "TutorialViewModel";
 
         private void ProcessTryNowCommand()
         {
@@ -65,10 +65,10 @@ namespace SolveRio.ViewModels.Tutorial
                 ButtonEnabled = false;
                 NavigationService.Navigate<WelcomeViewModel>();
             }
-            catch (Exception exceptionStack)
+            catch (Exception ex)
             {
                 ButtonEnabled = true;
-                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(methodName, exceptionStack);
+                Mvx.IoCProvider.Resolve<IAppLogger>().DebugLog(className, ex);
             }
         }
 
