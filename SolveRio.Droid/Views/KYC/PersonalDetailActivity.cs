@@ -74,18 +74,18 @@ namespace SolveRio.Droid.Views.KYC
                     edt_dob.Focusable = false;
                 }
 
-                var text1 = GetColoredSpanned("Please ", "#C7C8D0");
+                var pleaseHtml = GetColoredSpanned("Please ", "#C7C8D0");
 
-                var text2 = GetColoredSpanned("<u>contact us</u>", "#0089ED");
+                var contactUsHtml = GetColoredSpanned("<u>contact us</u>", "#0089ED");
 
-                var text3 = GetColoredSpanned(" to change your personal information.", "#C7C8D0");
+                var changeInfoHtml = GetColoredSpanned(" to change your personal information.", "#C7C8D0");
 
                 // The three font-wrapped parts are joined into one HTML string, so only the middle
                 // "contact us" part is underlined and blue.
-                var text = text1 + "" + text2 + "" + text3;
+                var html = pleaseHtml + "" + contactUsHtml + "" + changeInfoHtml;
                 // Legacy HTML mode is used so the font color attributes are applied when the
                 // string is turned into spans.
-                title3.SetText(HtmlCompat.FromHtml(text, HtmlCompat.FromHtmlModeLegacy), TextView.BufferType.Spannable);
+                title3.SetText(HtmlCompat.FromHtml(html, HtmlCompat.FromHtmlModeLegacy), TextView.BufferType.Spannable);
             }
             catch (Exception ex)
             {
@@ -100,8 +100,7 @@ namespace SolveRio.Droid.Views.KYC
         private string GetColoredSpanned(string text, string color)
         {
 
-            String input = "<font color=" + color + ">" + text + "</font>";
-            return input;
+            return "<font color=" + color + ">" + text + "</font>";
         }
 
         /// <summary>
@@ -154,8 +153,8 @@ namespace SolveRio.Droid.Views.KYC
 
                 // Looks up the Gmail package by name. A lookup failure throws and ends up in the
                 // catch below.
-                var test = PackageManager.GetApplicationInfo("com.google.android.gm", 0);
-                if (test.Enabled == true)
+                var gmailInfo = PackageManager.GetApplicationInfo("com.google.android.gm", 0);
+                if (gmailInfo.Enabled == true)
                 {
                     var e_intent = new Intent(Intent.ActionSend);
                     e_intent.SetType("text/plain");

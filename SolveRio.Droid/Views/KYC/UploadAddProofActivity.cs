@@ -35,7 +35,7 @@ namespace SolveRio.Droid.Views.KYC
         MvxCachedImageView addproof_image;
 
         /// <summary>
-        /// Public and set just before the camera launches; result code 503 reads the photo back
+        /// Public and set just before the camera launches; request code 503 reads the photo back
         /// from this path.
         /// </summary>
         public string CurrentPhotoPath;
@@ -213,14 +213,12 @@ namespace SolveRio.Droid.Views.KYC
                                             else if (type.Contains("jpeg"))
                                             {
                                                 ViewModel.Extension = ".jpeg";
-                                                Bitmap bitmap = CommonAndroid.GetImageBitmapFromBytes(inputbytes);
-                                                addproof_image.SetImageBitmap(bitmap);
+                                                addproof_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(inputbytes));
                                             }
                                             else
                                             {
                                                 ViewModel.Extension = ".png";
-                                                Bitmap bitmap = CommonAndroid.GetImageBitmapFromBytes(inputbytes);
-                                                addproof_image.SetImageBitmap(bitmap);
+                                                addproof_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(inputbytes));
                                             }
                                           
 
@@ -289,8 +287,7 @@ namespace SolveRio.Droid.Views.KYC
                                 if (inputbytes.Length < 5000000)
                                 {
                                     ViewModel.AddProofBytes = inputbytes;
-                                    Bitmap bitmap1 = CommonAndroid.GetImageBitmapFromBytes(inputbytes);
-                                    addproof_image.SetImageBitmap(bitmap1);
+                                    addproof_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(inputbytes));
                                 }
                                 else
                                 {
@@ -328,7 +325,7 @@ namespace SolveRio.Droid.Views.KYC
                             {
                                 ImageView imageView = new ImageView(this);
                                 imageView.SetImageURI(Uri.FromFile(imgFile));
-                                Bitmap drawingCacheBitmap = BitmapFactory.DecodeFile(GetString(Resource.String.app_name));
+                                Bitmap decodedBitmap = BitmapFactory.DecodeFile(GetString(Resource.String.app_name));
                                 // The file is read as a file URI through the content resolver to
                                 // get the raw JPEG bytes, not a re-encoded bitmap.
                                 using Stream inputStream = ContentResolver.OpenInputStream(Uri.FromFile(imgFile));
@@ -337,8 +334,7 @@ namespace SolveRio.Droid.Views.KYC
                                 if (inputbytes.Length < 5000000)
                                 {
                                     ViewModel.AddProofBytes = inputbytes;
-                                    Bitmap bitmap = CommonAndroid.GetImageBitmapFromBytes(inputbytes);
-                                    addproof_image.SetImageBitmap(bitmap);
+                                    addproof_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(inputbytes));
                                 }
                                 else
                                 {

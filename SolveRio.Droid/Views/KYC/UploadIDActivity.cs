@@ -180,15 +180,15 @@ namespace SolveRio.Droid.Views.KYC
                                         ImageView img = new ImageView(this);
                                         img.SetImageURI(data.Data);
                                         Bitmap bitmap = img.DrawingCache;
-                                        Bitmap _bitmap = BitmapFactory.DecodeFile(GetString(Resource.String.imgPath));
+                                        Bitmap decodedBitmap = BitmapFactory.DecodeFile(GetString(Resource.String.imgPath));
                                         using Stream inputStream = ContentResolver.OpenInputStream(selectedImage);
 
-                                        byte[] data1 = (byte[])CommonAndroid.GetByteFromStream(inputStream);
+                                        byte[] fileBytes = CommonAndroid.GetByteFromStream(inputStream);
                                         // The limit is in bytes and strict: 4,999,999 bytes is
                                         // accepted, while exactly 5,000,000 bytes or more shows
                                         // the upload-size alert and leaves the stored bytes and
                                         // preview unchanged.
-                                        if (data1.Length < 5000000)
+                                        if (fileBytes.Length < 5000000)
                                         {
                                             // PDF is tested first and PNG is the final else. Only
                                             // the three types admitted above can reach this point,
@@ -206,14 +206,14 @@ namespace SolveRio.Droid.Views.KYC
                                                 // left as it was.
                                                 if (ViewModel.IsForIDFront)
                                                 {
-                                                    ViewModel.IDFrontBytes = data1;
+                                                    ViewModel.IDFrontBytes = fileBytes;
                                                     // A PDF is not decoded. A fixed placeholder drawable
                                                     // stands in for its preview.
                                                     idfront_image.SetImageResource(Resource.Drawable.pdf_image);
                                                 }
                                                 else
                                                 {
-                                                    ViewModel.IDBackBytes = data1;
+                                                    ViewModel.IDBackBytes = fileBytes;
                                                     idback_image.SetImageResource(Resource.Drawable.pdf_image);
                                                 }
                                             }
@@ -223,15 +223,13 @@ namespace SolveRio.Droid.Views.KYC
 
                                                 if (ViewModel.IsForIDFront)
                                                 {
-                                                    ViewModel.IDFrontBytes = data1;
-                                                    Bitmap imageBitmap = CommonAndroid.GetImageBitmapFromBytes(data1);
-                                                    idfront_image.SetImageBitmap(imageBitmap);
+                                                    ViewModel.IDFrontBytes = fileBytes;
+                                                    idfront_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(fileBytes));
                                                 }
                                                 else
                                                 {
-                                                    ViewModel.IDBackBytes = data1;
-                                                    Bitmap imageBitmap = CommonAndroid.GetImageBitmapFromBytes(data1);
-                                                    idback_image.SetImageBitmap(imageBitmap);
+                                                    ViewModel.IDBackBytes = fileBytes;
+                                                    idback_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(fileBytes));
                                                 }
                                             }
                                             else
@@ -239,15 +237,13 @@ namespace SolveRio.Droid.Views.KYC
                                                 ViewModel.Extension = ".png";
                                                 if (ViewModel.IsForIDFront)
                                                 {
-                                                    ViewModel.IDFrontBytes = data1;
-                                                    Bitmap imageBitmap = CommonAndroid.GetImageBitmapFromBytes(data1);
-                                                    idfront_image.SetImageBitmap(imageBitmap);
+                                                    ViewModel.IDFrontBytes = fileBytes;
+                                                    idfront_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(fileBytes));
                                                 }
                                                 else
                                                 {
-                                                    ViewModel.IDBackBytes = data1;
-                                                    Bitmap imageBitmap = CommonAndroid.GetImageBitmapFromBytes(data1);
-                                                    idback_image.SetImageBitmap(imageBitmap);
+                                                    ViewModel.IDBackBytes = fileBytes;
+                                                    idback_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(fileBytes));
                                                 }
                                             }
                                         }
@@ -302,21 +298,19 @@ namespace SolveRio.Droid.Views.KYC
                                 // PNG is lossless, so the quality argument has no effect on the
                                 // output.
                                 bitmap.Compress(Bitmap.CompressFormat.Png, 0, stream);
-                                byte[] data1 = stream.ToArray();
+                                byte[] fileBytes = stream.ToArray();
 
-                                if (data1.Length < 5000000)
+                                if (fileBytes.Length < 5000000)
                                 {
                                     if (ViewModel.IsForIDFront)
                                     {
-                                        ViewModel.IDFrontBytes = data1;
-                                        Bitmap imageBitmap = CommonAndroid.GetImageBitmapFromBytes(data1);
-                                        idfront_image.SetImageBitmap(imageBitmap);
+                                        ViewModel.IDFrontBytes = fileBytes;
+                                        idfront_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(fileBytes));
                                     }
                                     else
                                     {
-                                        ViewModel.IDBackBytes = data1;
-                                        Bitmap imageBitmap = CommonAndroid.GetImageBitmapFromBytes(data1);
-                                        idback_image.SetImageBitmap(imageBitmap);
+                                        ViewModel.IDBackBytes = fileBytes;
+                                        idback_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(fileBytes));
                                     }
                                 }
                                 else
@@ -345,32 +339,30 @@ namespace SolveRio.Droid.Views.KYC
 
                         if (resultCode == Result.Ok)
                         {
-                            Java.IO.File backImageFile = new Java.IO.File(this.CurrentPhotoPath);
+                            Java.IO.File photoFile = new Java.IO.File(this.CurrentPhotoPath);
 
                             // Because CreateTempFile already created the file, it exists at this
                             // point even if nothing was written to it. Only the byte-length check
                             // below looks at its contents.
-                            if (backImageFile.Exists())
+                            if (photoFile.Exists())
                             {
                                 ImageView img = new ImageView(this);
-                                img.SetImageURI(global::Android.Net.Uri.FromFile(backImageFile));
-                                Bitmap _bitmap = BitmapFactory.DecodeFile(GetString(Resource.String.imgPath));
-                                using Stream inputStream = ContentResolver.OpenInputStream(global::Android.Net.Uri.FromFile(backImageFile));
-                                byte[] data1 = (byte[])CommonAndroid.GetByteFromStream(inputStream);
+                                img.SetImageURI(global::Android.Net.Uri.FromFile(photoFile));
+                                Bitmap decodedBitmap = BitmapFactory.DecodeFile(GetString(Resource.String.imgPath));
+                                using Stream inputStream = ContentResolver.OpenInputStream(global::Android.Net.Uri.FromFile(photoFile));
+                                byte[] fileBytes = CommonAndroid.GetByteFromStream(inputStream);
 
-                                if (data1.Length < 5000000)
+                                if (fileBytes.Length < 5000000)
                                 {
                                     if (ViewModel.IsForIDFront)
                                     {
-                                        ViewModel.IDFrontBytes = data1;
-                                        Bitmap imageBitmap = CommonAndroid.GetImageBitmapFromBytes(data1);
-                                        idfront_image.SetImageBitmap(imageBitmap);
+                                        ViewModel.IDFrontBytes = fileBytes;
+                                        idfront_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(fileBytes));
                                     }
                                     else
                                     {
-                                        ViewModel.IDBackBytes = data1;
-                                        Bitmap imageBitmap = CommonAndroid.GetImageBitmapFromBytes(data1);
-                                        idback_image.SetImageBitmap(imageBitmap);
+                                        ViewModel.IDBackBytes = fileBytes;
+                                        idback_image.SetImageBitmap(CommonAndroid.GetImageBitmapFromBytes(fileBytes));
                                     }
                                 }
                                 else

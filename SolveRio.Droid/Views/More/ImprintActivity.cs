@@ -22,7 +22,7 @@ namespace SolveRio.Droid.Views.More
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.imprintview);
             // Subscribe before Initcontrol so that email requests from the view model reach this
-            // activity. The handler is never detached in the shown code.
+            // activity. The handler is never detached.
             ViewModel.OpenEmailClient += OpenEmailClient;
             Initcontrol();
         }
@@ -34,20 +34,19 @@ namespace SolveRio.Droid.Views.More
 
                 contact_link_id = FindViewById<TextView>(Resource.Id.contact_link_id);
                 company_link_id = FindViewById<TextView>(Resource.Id.company_link_id);
-                // The FromHtml mode flag 0 is legacy mode. The <font color> and <u> tags are
-                // turned into spans. The EU link is underlined text only and has no tap target of
-                // its own.
-                string text1 = GetColoredSpanned("Go to:", "#E0000000");
-                string text2 = GetColoredSpanned("<u>http://ec.europa.eu/consumers/odr</u>. ", "#E0000000");
-                string text3 = GetColoredSpanned("You can reach us", "#E0000000");
+                // In legacy mode the <font color> and <u> tags are turned into spans. The EU link
+                // is underlined text only and has no tap target of its own.
+                string goToHtml = GetColoredSpanned("Go to:", "#E0000000");
+                string odrLinkHtml = GetColoredSpanned("<u>http://ec.europa.eu/consumers/odr</u>. ", "#E0000000");
+                string reachUsHtml = GetColoredSpanned("You can reach us", "#E0000000");
                 // Contact addresses use a distinct colour (#0089ED) from the surrounding
                 // near-black text (#E0000000, partly transparent black).
-                string email = GetColoredSpanned("<u>" + AppConstants.ContactUsEmail + "</u>", "#0089ED");
-                string email2 = GetColoredSpanned("<u>" + AppConstants.CompanyContactEmail + "</u>", "#0089ED");
-                string statetext = text1 + text2 + text3;
-                title2.SetText(HtmlCompat.FromHtml(statetext, 0), TextView.BufferType.Spannable);
-                contact_link_id.SetText(HtmlCompat.FromHtml(email, 0), TextView.BufferType.Spannable);
-                company_link_id.SetText(HtmlCompat.FromHtml(email2, 0), TextView.BufferType.Spannable);
+                string contactEmailHtml = GetColoredSpanned("<u>" + AppConstants.ContactUsEmail + "</u>", "#0089ED");
+                string companyEmailHtml = GetColoredSpanned("<u>" + AppConstants.CompanyContactEmail + "</u>", "#0089ED");
+                string noticeHtml = goToHtml + odrLinkHtml + reachUsHtml;
+                title2.SetText(HtmlCompat.FromHtml(noticeHtml, HtmlCompat.FromHtmlModeLegacy), TextView.BufferType.Spannable);
+                contact_link_id.SetText(HtmlCompat.FromHtml(contactEmailHtml, HtmlCompat.FromHtmlModeLegacy), TextView.BufferType.Spannable);
+                company_link_id.SetText(HtmlCompat.FromHtml(companyEmailHtml, HtmlCompat.FromHtmlModeLegacy), TextView.BufferType.Spannable);
             }
             catch (Exception ex)
             {
@@ -63,8 +62,7 @@ namespace SolveRio.Droid.Views.More
         /// </summary>
         private string GetColoredSpanned(string text, string color)
         {
-            string input = "<font color=" + color + ">" + text + "</font>";
-            return input;
+            return "<font color=" + color + ">" + text + "</font>";
         }
 
         private void OpenEmailClient(String email)
@@ -73,8 +71,8 @@ namespace SolveRio.Droid.Views.More
             {
                 // GetApplicationInfo throws when the package is not installed. That case goes to
                 // the catch block and no intent is sent.
-                var contactUsPackageInfo = PackageManager.GetApplicationInfo("com.google.android.gm", 0);
-                if (contactUsPackageInfo.Enabled)
+                var gmailInfo = PackageManager.GetApplicationInfo("com.google.android.gm", 0);
+                if (gmailInfo.Enabled)
                 {
                     var emailintent = new Intent(Intent.ActionSend);
                     emailintent.SetType("text/plain");
